@@ -1,0 +1,12 @@
+namespace Mars.inPhoto.Core.Protection
+{
+	enum CheckActivationDataResult
+	{
+		None,
+		Ok,
+		InvalidSerialNumber,
+		InvalidActivationCode,
+		InvalidAuthenticationCode,
+		InvalidHardwareId
+	}
+}

@@ -1,0 +1,13 @@
+using System.ServiceProcess;
+using Mars.Common.Processes;
+
+namespace Mars.inPhoto.Core.Protection
+{
+	public enum ExitCode
+	{
+		TimeoutStartingService = -3,
+		CouldNotStartService = -2,
+		UnknownError = -1,
+		None = 0
+	}
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Windows.Forms;
+using BackgroundCorrection;
+using BackgroundCorrection.Properties;
+using Mars.Common.Tools;
+
+namespace Mars.inPhoto.Core.Processors
+{
+  public partial class BackgroundCorrectionOptionsForm : Form
+  {
+    readonly Settings settings;
+    event Action settingsChanged = () => {};
+
+    public event Action SettingsChanged
+    {
+      add { settingsChanged += value; }
+      remove { settingsChanged -= value; }
+    }
+    
+    public BackgroundCorrectionOptionsForm(Settings settings)
+    {
+      InitializeComponent();
+      this.settings = settings;
+      
+      InitPresets();
+      ReadFromSettings();
+    }
+
+    void InitPresets()
+    {
+      cmbPreset.Items.AddRange(CorrectionPreset.Presets.ToObjectArray());
+    }
+    
+    void ReadFromSettings()
+    {
+      chkProcessingEnabled.Checked = settings.Enabled;
+      grpProcessingMode.Enabled = settings.Enabled;
+      rbNormalization.Checked = settings.Mode == 0;
+      rbWhitebalance.Checked = settings.Mode == 1;
+      cmbPreset.SelectedItem = CorrectionPreset.FindByName(settings.Preset);
+      chkProcessOnPreview.Checked = settings.ProcessPreview;
+    }
+
+    void ApplySettings()
+    {
+      settings.Enabled = chkProcessingEnabled.Checked;
+      settings.Mode = rbNormalization.Checked ? 0 : 1;
+      settings.Preset = ((CorrectionPreset)cmbPreset.SelectedItem).Name;
+      settings.ProcessPreview = chkProcessOnPreview.Checked;
+      settingsChanged();
+    }
+    
+    void btnCancel_Click(object sender, EventArgs e)
+    {
+      Close();
+    }
+
+    void btnOk_Click(object sender, EventArgs e)
+    {
+      ApplySettings();
+      Close();
+    }
+
+    void btnApply_Click(object sender, EventArgs e)
+    {
+      ApplySettings();
+    }
+    
+    void chkProcessingEnabled_CheckedChanged(object sender, EventArgs e)
+    {
+      grpProcessingMode.Enabled = chkProcessingEnabled.Checked;
+    }
+    
+    void CorrectionModeChanged(object sender, EventArgs e)
+    {
+      cmbPreset.Enabled = rbWhitebalance.Checked;
+    }
+  }
+}

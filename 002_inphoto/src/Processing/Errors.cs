@@ -1,0 +1,17 @@
+namespace Mars.inPhoto.Core.Processing
+{
+    using System.Windows.Forms;
+
+    using global::Mars.inPhoto.Core.Properties;
+
+    internal static class Errors
+    {
+        internal static void ShowCanntDeleteFile(string fileName)
+        {
+            string message = string.Format(Resources.Common_CannotDeleteFileError, fileName);
+
+            MessageBox.Show(
+                message, Resources.Common_Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Drawing;
+using Emgu.CV;
+using Emgu.CV.Structure;
+using Mars.inPhoto.Core.Processing;
+namespace Mars.inPhoto.Core.Processors
+{
+    /// <summary>
+    /// Draw where image is too over or under exposed
+    /// </summary>
+    public class ExposureControlProcessor : ProcessorBase
+    {
+        private static readonly float minLightness = Properties.Settings.Default.ZebraMinLightness;
+        private static readonly Color underExpositionColor = Properties.Settings.Default.ZebraUnderExpositionColor;
+        private static readonly float maxLightness = Properties.Settings.Default.ZebraMaxLightness;
+        private static readonly Color overExpositionColor = Properties.Settings.Default.ZebraOverExpositionColor;
+        /// <summary>
+        /// Draw mask to frame preview image
+        /// </summary>
+        public override void Process(ProcessorContext context)
+        {
+            var bitmap = context.Preview;
+
+            var hslImage = new Image<Hls, byte>(bitmap);
+            var lGray = hslImage[1];
+            var minimum = lGray.ThresholdBinaryInv(new Gray(minLightness - 1), new Gray(255));
+            var maximum = lGray.ThresholdBinary(new Gray(maxLightness - 1), new Gray(255));
+            var targetImage = new Image<Bgr, byte>(bitmap);
+            targetImage.SetValue(new Bgr(underExpositionColor), minimum);
+            targetImage.SetValue(new Bgr(overExpositionColor), maximum);
+            // ReSharper disable once AssignNullToNotNullAttribute
+            context.Preview = targetImage.Bitmap;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace Mars.inPhoto.Ps.Gui
+{
+    using System;
+    using Autofac;
+    using Mars.inPhoto.Core;
+
+    public class PsGuiModule : InphotoModule<CameraList, ApplicationController>
+    {
+        public PsGuiModule(ApplicationInformation applicationInformation) : base(applicationInformation)
+        {
+        }
+
+        protected override void Load(ContainerBuilder builder)
+        {
+            base.Load(builder);
+            builder.RegisterType(GetCameraSettingsFormType()).As<ICameraSettingsForm>();
+            builder.RegisterType<FatalErrorDialog>().AsSelf();
+        }
+
+        private static Type GetCameraSettingsFormType()
+        {
+            return typeof(CameraSettingsFormId);
+        }
+    }
+}
