@@ -1,5 +1,4 @@
 using System.ServiceProcess;
-using Mars.Common.Processes;
 
 namespace Mars.inPhoto.Core.Protection
 {

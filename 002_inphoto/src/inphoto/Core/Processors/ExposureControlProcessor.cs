@@ -27,6 +27,14 @@ namespace Mars.inPhoto.Core.Processors
             var targetImage = new Image<Bgr, byte>(bitmap);
             targetImage.SetValue(new Bgr(underExpositionColor), minimum);
             targetImage.SetValue(new Bgr(overExpositionColor), maximum);
+            if (context.FaceDetectionResult.IsFaceDetected)
+            {
+                var clip = Properties.Settings.Default.ZebraClipToFaceRect ? context.FaceDetectionResult.Face : context.FaceDetectionResult.Crop;
+                using (var marked = targetImage.Bitmap)
+                using (var graphics = Graphics.FromImage(bitmap))
+                    graphics.DrawImage(marked, clip, clip, GraphicsUnit.Pixel);
+                return;
+            }
             // ReSharper disable once AssignNullToNotNullAttribute
             context.Preview = targetImage.Bitmap;
         }

@@ -20,6 +20,7 @@ namespace Mars.inPhoto.Core.UI
     using Mars.Common.Tools;
     using Mars.inPhoto.Core.CaptureDestinations;
     using Mars.inPhoto.Core.Concurrency;
+    using ControlScheduler = Mars.inPhoto.Core.Concurrency.ControlScheduler;
     using Mars.inPhoto.Core.Messaging.Twain;
     using Mars.inPhoto.Core.Options;
     using Mars.inPhoto.Core.Processing;
@@ -481,6 +482,10 @@ namespace Mars.inPhoto.Core.UI
         /// <inheritdoc />
         public void Capture()
         {
+            var controller = ((MainFormPresenterBase)this).ApplicationController;
+            (controller.IsCameraConnected ? Observable.Return(Unit.Default) : controller.PreviewStarted.Take(1))
+                .ObserveOn(this.UIScheduler)
+                .Subscribe(_ => this.CaptureInCurrentMode());
         }
 
         /// <inheritdoc />

@@ -19,7 +19,7 @@ namespace Mars.inPhoto.Ps.Gui
 
         private static Type GetCameraSettingsFormType()
         {
-            return typeof(CameraSettingsFormId);
+            return Common.AppInfo.IsCapture ? typeof(CameraSettingsFormImplus) : typeof(CameraSettingsFormId);
         }
     }
 }

@@ -124,6 +124,7 @@ namespace Mars.inPhoto.Core.UI
     protected override void BuildMainMenu()
     {
       CreateMainMenuItems();
+      AddBackgroundCorrectionOptionsItem();
 
       AddCameraSwitchCommands();
       AddTimerCommands();

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Mars.Common.Controls;
 using Mars.inPhoto.Core.Services;
 using Mars.inPhoto.Core.UI;
 

@@ -1,0 +1,7 @@
+namespace Mars.inPhoto.Core.Messaging
+{
+    public interface ICommandLineMessageHandler
+    {
+        void Handle(CommandLineMessage message);
+    }
+}

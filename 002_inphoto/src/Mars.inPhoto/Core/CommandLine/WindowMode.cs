@@ -1,0 +1,9 @@
+namespace Mars.inPhoto.Core.CommandLine
+{
+    public enum WindowMode
+    {
+        UnSpecified,
+        Compact,
+        Window
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Windows.Forms;
+using Mars.inPhoto.Core.CommandLine;
+using Mars.inPhoto.Core.Messaging;
+using Mars.inPhoto.Core.Services;
+using Xunit;
+
+namespace inPhoto.Tests
+{
+    public class ApplicationTests
+    {
+        internal class Messages : IMessagingService
+        {
+            public readonly List<string> Shown = new List<string>();
+            public void Info(string message) => this.Shown.Add(message);
+            public void Error(string message) => this.Shown.Add(message);
+            public void Warn(string message) => this.Shown.Add(message);
+            public void Exclamation(string message) => this.Shown.Add(message);
+            public bool QuestionDialog(string message) => true;
+            public bool ErrorDialog(string message) => false;
+            public bool WarnDialog(string message) => true;
+            public bool InputDialog(string title, string description, out string input) { input = null; return false; }
+            public bool NumberInputDialog(string title, string description, int minValue, int maxValue, ref int value) => false;
+        }
+
+        private class Handler : ICommandLineMessageHandler
+        {
+            public CommandLineMessage Received;
+            public void Handle(CommandLineMessage message) => this.Received = message;
+        }
+
+        [Fact]
+        public void CommandLineSetsTheParametersByNameIgnoringCase()
+        {
+            var messages = new Messages();
+            var service = new CommandLineService(new[] { "/TWAIN", "/profile:\"Studio A\"", "/windowmode:compact", "/capture" }, messages);
+
+            Assert.Empty(messages.Shown);
+            Assert.True(service.Parameters.Twain);
+            Assert.True(service.Parameters.Capture);
+            Assert.Equal("Studio A", service.Parameters.Profile);
+            Assert.Equal(WindowMode.Compact, service.Parameters.WindowMode);
+        }
+
+        [Theory]
+        [InlineData("twain")]
+        [InlineData("/unknown")]
+        [InlineData("/windowmode:huge")]
+        public void InvalidCommandLineWarnsAndTheProgramStillStarts(string arg)
+        {
+            var messages = new Messages();
+            var service = new CommandLineService(new[] { arg }, messages);
+
+            Assert.Equal(new[] { Mars.inPhoto.Core.Properties.Resources.InvalidCommandLine }, messages.Shown);
+            Assert.Equal(WindowMode.UnSpecified, service.Parameters.WindowMode);
+        }
+
+        [Fact]
+        public void SecondStartHandsItsCommandLineToTheRunningInstance()
+        {
+            var running = new Handler();
+            var product = "inPhoto Test " + Guid.NewGuid().ToString("N");
+            var first = new InphotoMessenger(product, running);
+            Assert.False(first.IsSecondaryInstance());
+            first.Start();
+            try
+            {
+                var second = new InphotoMessenger(product, new Handler());
+                Assert.True(second.IsSecondaryInstance());
+                second.SendCommandLine(new CommandLineParameters { Profile = "Studio", WindowMode = WindowMode.Window });
+
+                var watch = Stopwatch.StartNew();
+                while (running.Received == null && watch.ElapsedMilliseconds < 10000)
+                {
+                    Application.DoEvents();
+                }
+
+                Assert.Equal("Studio", running.Received.CmdLine.Profile);
+                Assert.Equal(WindowMode.Window, running.Received.CmdLine.WindowMode);
+            }
+            finally
+            {
+                first.Stop();
+            }
+        }
+    }
+}
