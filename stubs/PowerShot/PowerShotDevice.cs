@@ -151,7 +151,7 @@ namespace Canon.PowerShot
 
         private Bitmap Draw(Rectangle source, Size size)
         {
-            var frame = new Bitmap(size.Width, size.Height, PixelFormat.Format24bppRgb);
+            var frame = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
             using (var graphics = Graphics.FromImage(frame))
             {
                 graphics.InterpolationMode = InterpolationMode.HighQualityBilinear;

@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Mars.inPhoto.Core.CommandLine;
 using Mars.inPhoto.Core.Messaging;
 using Mars.inPhoto.Core.Services;
+using Mars.inPhoto.Core.UI;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace inPhoto.Tests
 {
@@ -29,6 +34,45 @@ namespace inPhoto.Tests
         {
             public CommandLineMessage Received;
             public void Handle(CommandLineMessage message) => this.Received = message;
+        }
+
+        [Fact]
+        public void ProgramStartsToItsMainWindowInDemoModeAndFileExitEndsIt()
+        {
+            // the program runs as a user starts it: inPhoto.exe is the entry assembly of its own domain
+            var dir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+            var domain = AppDomain.CreateDomain("inPhoto", null, new AppDomainSetup { ApplicationBase = dir, ConfigurationFile = Path.Combine(dir, "inPhoto.exe.config") });
+            domain.DoCallBack(MainWindowProbe.Install);
+            domain.ExecuteAssembly(Path.Combine(dir, "inPhoto.exe"), new string[0]);
+
+            Assert.Equal("inPhoto ID - Demo mode", domain.GetData("title"));
+            Assert.Equal("File View Camera Live View Admin", domain.GetData("menus"));
+        }
+
+        /// <summary>
+        /// Reads the main window once it shows "No camera", then runs File > Exit.
+        /// </summary>
+        private static class MainWindowProbe
+        {
+            public static void Install()
+            {
+                Application.Idle += Check;
+            }
+
+            private static void Check(object sender, EventArgs e)
+            {
+                var form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                if (form?.Controls.OfType<StatusStrip>().Single().Items[0].Text != Mars.inPhoto.Core.Properties.Resources.Status_NoCamera)
+                {
+                    return;
+                }
+
+                Application.Idle -= Check;
+                var menus = form.MainMenu.Items.Cast<ToolStripItem>().Take(5).Select(i => i.Text);
+                AppDomain.CurrentDomain.SetData("title", form.Text);
+                AppDomain.CurrentDomain.SetData("menus", string.Join(" ", menus));
+                ((ToolStripMenuItem)form.MainMenu.Items[0]).DropDownItems.Cast<ToolStripItem>().Last().PerformClick();
+            }
         }
 
         [Fact]

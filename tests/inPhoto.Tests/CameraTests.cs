@@ -148,7 +148,7 @@ namespace inPhoto.Tests
         }
 
         [Fact]
-        public void ParametersChosenAreTakenByTheNextCameraConnected()
+        public void ParametersChosenAreTakenByTheNextCameraAndFromProfiles()
         {
             this.AddPicture("a.png", ImageFormat.Png);
             this.AddPicture("b.png", ImageFormat.Png);
@@ -162,6 +162,12 @@ namespace inPhoto.Tests
             Assert.Equal(7, second.Camera.ParametersData.Zoom_Gui);
             Assert.Equal("Off", second.Camera.ParametersData.FlashMode_Gui);
             Assert.Equal("b.png", second.CurrentCameraID);
+
+            // a profile applied hands its camera values to the camera connected
+            Mars.inPhoto.Ps.Gui.Properties.Settings.Default.CameraParameters = "Zoom=2;FlashMode=2";
+            CoreModuleAppSettings.OnProfileChanged("Studio");
+            Assert.Equal(2, second.Camera.ParametersData.Zoom_Gui);
+            Assert.Equal("On", second.Camera.ParametersData.FlashMode_Gui);
             second.Stop();
         }
 

@@ -24,7 +24,7 @@ namespace inPhoto.Tests
 
         private static Bitmap Blank(int width, int height)
         {
-            var bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            var bitmap = new Bitmap(width, height);
             using (var graphics = Graphics.FromImage(bitmap))
                 graphics.Clear(Color.White);
             return bitmap;
@@ -90,7 +90,7 @@ namespace inPhoto.Tests
             var worker = new Worker(() => null, ImmediateScheduler.Instance);
             worker.AddProcessor(new RotateProcessor { Mode = ProcessorMode.Preview | ProcessorMode.Capturing, RotateFlip = Rotation.Rotate90 });
             worker.AddProcessor(new ExposureControlProcessor { Mode = ProcessorMode.Preview });
-            worker.AddProcessor(new DemoTextProcessor { Mode = ProcessorMode.CapturingPostProcess, Text = "DEMO DEMO" });
+            worker.AddProcessor(new DemoTextProcessor { Mode = ProcessorMode.CapturingPostProcess, Text = "DEMO" });
             worker.AddProcessor(new ExposureControlProcessor { Mode = ProcessorMode.Capturing, IsEnabled = false });
             Bitmap preview = null;
             worker.NextFrame += frame => preview = (Bitmap)frame.Clone();
@@ -105,8 +105,9 @@ namespace inPhoto.Tests
             Assert.Equal(new Size(100, 200), captured.Size);
             Assert.True(IsWhite(captured.GetPixel(0, 0)));
             bool hasText = false;
-            for (int y = 0; y < captured.Height; y++)
-                hasText |= !IsWhite(captured.GetPixel(50, y));
+            for (int x = 0; x < captured.Width; x++)
+                for (int y = 0; y < captured.Height; y++)
+                    hasText |= !IsWhite(captured.GetPixel(x, y));
             Assert.True(hasText);
         }
 

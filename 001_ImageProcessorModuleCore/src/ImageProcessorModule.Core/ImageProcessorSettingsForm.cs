@@ -39,7 +39,7 @@ namespace ImageProcessorModule
       ClientSize = new Size(392, 200);
       FormBorderStyle = FormBorderStyle.FixedDialog;
       MaximizeBox = MinimizeBox = false;
-      StartPosition = FormStartPosition.CenterParent;
+      StartPosition = FormStartPosition.CenterScreen;
     }
 
     private void Save()

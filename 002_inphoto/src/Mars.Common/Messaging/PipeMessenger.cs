@@ -15,6 +15,7 @@ namespace Mars.Common.Messaging
     public abstract class PipeMessenger<TMessage>
     {
         private const int ConnectTimeout = 500;
+        private const int Acknowledgement = 1;
 
         private readonly string pipeName;
         private readonly XmlSerializer serializer = new XmlSerializer(typeof(TMessage));
@@ -33,7 +34,7 @@ namespace Mars.Common.Messaging
         {
             try
             {
-                using (var client = new NamedPipeClientStream(".", this.pipeName, PipeDirection.Out))
+                using (var client = new NamedPipeClientStream(".", this.pipeName, PipeDirection.InOut))
                 {
                     client.Connect(ConnectTimeout);
                     return true;
@@ -71,23 +72,33 @@ namespace Mars.Common.Messaging
                 return;
             }
 
-            // the running instance listens anew after each connection: a connection made meanwhile is dropped, so try again
-            for (var attempt = 1; ; attempt++)
+            // the running instance listens anew after each connection: a connection made meanwhile is dropped
+            // unanswered, so try again until the message is acknowledged
+            var data = new MemoryStream();
+            this.serializer.Serialize(data, message);
+            for (var attempt = 0; attempt < 5; attempt++)
             {
                 try
                 {
-                    using (var client = new NamedPipeClientStream(".", this.pipeName, PipeDirection.Out))
+                    using (var client = new NamedPipeClientStream(".", this.pipeName, PipeDirection.InOut))
                     {
                         client.Connect(ConnectTimeout);
-                        this.serializer.Serialize(client, message);
-                        return;
+                        client.Write(BitConverter.GetBytes((int)data.Length), 0, sizeof(int));
+                        data.WriteTo(client);
+                        if (client.ReadByte() == Acknowledgement)
+                        {
+                            return;
+                        }
                     }
                 }
-                catch (IOException) when (attempt < 5)
+                catch (IOException)
                 {
-                    Thread.Sleep(100);
                 }
+
+                Thread.Sleep(100);
             }
+
+            throw new IOException("The running instance did not take the message.");
         }
 
         protected abstract void Receive(TMessage message);
@@ -98,18 +109,24 @@ namespace Mars.Common.Messaging
             {
                 try
                 {
-                    using (var server = new NamedPipeServerStream(this.pipeName, PipeDirection.In))
+                    using (var server = new NamedPipeServerStream(this.pipeName, PipeDirection.InOut))
                     {
                         server.WaitForConnection();
-                        var text = new StreamReader(server).ReadToEnd();
-                        if (this.listening && text.Length > 0)
+                        var reader = new BinaryReader(server);
+                        var data = reader.ReadBytes(reader.ReadInt32());
+                        server.WriteByte(Acknowledgement);
+                        if (this.listening)
                         {
-                            var message = (TMessage)this.serializer.Deserialize(new StringReader(text));
+                            var message = (TMessage)this.serializer.Deserialize(new MemoryStream(data));
                             this.uiContext.Post(_ => this.Receive(message), null);
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (EndOfStreamException)
+                {
+                    // IsSecondaryInstance of another start connects without a message
+                }
+                catch (Exception ex) when (this.listening)
                 {
                     Log.ErrorFormat("Messenger: {0}", ex);
                 }

@@ -10,16 +10,24 @@ namespace Mars.Common.Tools
         private const float CenterCrossSize = 20f;
 
         /// <summary>
-        /// Writes the text across the middle of the picture.
+        /// Writes the text across the middle of the picture, 9/10 of its width.
         /// </summary>
         public static void DrawDemoText(Bitmap image, string text)
         {
             using (var graphics = Graphics.FromImage(image))
-            using (var font = new Font(FontFamily.GenericSansSerif, image.Width / 16f, FontStyle.Bold, GraphicsUnit.Pixel))
             using (var brush = new SolidBrush(Color.FromArgb(160, Color.Red)))
             using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             {
-                graphics.DrawString(text, font, brush, new RectangleF(0, 0, image.Width, image.Height), format);
+                float width;
+                using (var probe = new Font(FontFamily.GenericSansSerif, 100f, FontStyle.Bold, GraphicsUnit.Pixel))
+                {
+                    width = graphics.MeasureString(text, probe).Width;
+                }
+
+                using (var font = new Font(FontFamily.GenericSansSerif, 90f * image.Width / width, FontStyle.Bold, GraphicsUnit.Pixel))
+                {
+                    graphics.DrawString(text, font, brush, new RectangleF(0, 0, image.Width, image.Height), format);
+                }
             }
         }
 

@@ -19,7 +19,7 @@ namespace Mars.inPhoto.Core
     public static class CoreSettingsProvider
     {
         // state rather than preference: never held by a profile
-        private static readonly string[] NotInProfile = { "Profile", "LockedMode", "LockOnExit", "ImageCounter", "MainFormLocation", "MainFormSize", "MainFormWindowState" };
+        private static readonly string[] NotInProfile = { "Profile", "LockedMode", "LockOnExit", "ImageCounter", "MainFormLocation", "MainFormSize", "MainFormWindowState", "CameraControlsLocation" };
 
         private static ModuleAppSettings[] modules = new ModuleAppSettings[0];
 

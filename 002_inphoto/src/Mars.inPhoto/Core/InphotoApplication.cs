@@ -41,7 +41,11 @@ namespace Mars.inPhoto.Core
             {
                 var setting = ConfigurationManager.AppSettings["ProductType"];
                 var productType = string.IsNullOrEmpty(setting) ? ProductType.ID : (ProductType)Enum.Parse(typeof(ProductType), setting, true);
-                this.appInfo = new ApplicationInformation("inPhoto " + productType, this.deviceType, productType, this.GetAppCode(), this.GetModulesSettings());
+                var name = "inPhoto " + productType;
+
+                // the modules ask for the edition while the container is built, before the Bootstrapper runs
+                AppInfo.Init(name, this.deviceType, productType, new string[0]);
+                this.appInfo = new ApplicationInformation(name, this.deviceType, productType, this.GetAppCode(), this.GetModulesSettings());
             }
 
             return this.appInfo;

@@ -11,8 +11,8 @@ namespace Mars.inPhoto.Core.Processing
         private const int CompressionStep = 5;
         private readonly int maxCompression;
         private readonly int compression;
-        private readonly int limitBytes;
-        public AdaptiveImageCompressionStrategy(int maxCompression, int compression, int limitBytes)
+        private readonly long limitBytes;
+        public AdaptiveImageCompressionStrategy(int maxCompression, int compression, long limitBytes)
             : base(compression)
         {
             this.maxCompression = maxCompression;

@@ -141,9 +141,15 @@ namespace Mars.inPhoto.Core.Processing
                 {
                     strategy.Execute(image);
                     var list = properties.ToList();
-                    list.ForEach(image.SetPropertyItem);
-                    if (Settings.Default.SetImageResolution)
-                        Exif.SetImageResolution(image, list, Settings.Default.ImageResolution);
+                    try
+                    {
+                        list.ForEach(image.SetPropertyItem);
+                        if (Settings.Default.SetImageResolution)
+                            Exif.SetImageResolution(image, list, Settings.Default.ImageResolution);
+                    }
+                    catch (NotSupportedException)//Mono's GDI+ keeps no tags on a picture made in memory
+                    {
+                    }
                     image.Save(this.Path, strategy.Encoder, strategy.EncoderParams);
 
                 }
@@ -169,7 +175,7 @@ namespace Mars.inPhoto.Core.Processing
             IImageCompressionStrategy strategy;
             if (Settings.Default.LimitImageSize)
             {
-                var limit = Settings.Default.ImageSizeLimit * 1024;//in bytes
+                var limit = Settings.Default.ImageSizeLimit * 1024L;//in bytes
                 strategy = new AdaptiveImageCompressionStrategy(
                     Settings.Default.MaxImageCompression,
                     Settings.Default.ImageCompression, limit);

@@ -43,7 +43,7 @@ namespace Mars.inPhoto.Core.Processing
         }
         public void ProcessPreview(Bitmap frame)
         {
-            var context = new ProcessorContext { Source = frame, Preview = (Bitmap)frame.Clone() };
+            var context = new ProcessorContext { Source = frame, Preview = new Bitmap(frame) };
             lock (syncRoot)
                 Process(context, ProcessorMode.Preview);
             NextFrame?.Invoke(context.Preview);
@@ -56,7 +56,7 @@ namespace Mars.inPhoto.Core.Processing
         {
             try
             {
-                var context = new ProcessorContext { Source = image, Preview = (Bitmap)image.Clone(), PropertyItems = propertyItems };
+                var context = new ProcessorContext { Source = image, Preview = new Bitmap(image), PropertyItems = propertyItems };
                 lock (syncRoot)
                     Process(context, ProcessorMode.Capturing);
                 if (Settings.Default.EnableImageProcessing && !Crop(context))
