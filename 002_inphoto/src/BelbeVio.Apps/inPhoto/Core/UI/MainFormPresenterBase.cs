@@ -623,10 +623,10 @@ namespace Mars.inPhoto.Core.UI
 
       btnSelectProfile.Enabled = enable;
 
-      btnProcessingSettings.Enabled = miProcessingSettings.Enabled = enable;
+      btnProcessingSettings.Enabled = miProcessingSettings.Enabled = enable && !AuthService.LockedMode;
       miSelectCamera.Enabled = enable;
 
-      miOptions.Enabled = enable;
+      miOptions.Enabled = enable && !AuthService.LockedMode;
 
       miWindowMode.Enabled = miCompactMode.Enabled = enable;
 
