@@ -47,7 +47,10 @@ namespace inPhoto.Tests
 
             using (var picture = Blank(200, 200))
             using (var processor = new ImageProcessor(picture, face))
+            {
                 Assert.True(processor.NotFit);
+                Assert.Equal(new Rectangle(65, 60, 135, 140), processor.CropRectangle); // the live view draws only inside
+            }
         }
 
         [Fact]

@@ -19,8 +19,9 @@ namespace ImageProcessorModule
       image = new Image<Bgr, byte>(bitmap);
       Rectangle found = ImageProcessingAlgoFactory.Create().GetObjectRectangle(image);
       FaceRectangle = found.IsEmpty ? defaultFaceRect : found;
-      CropRectangle = GetCropRectangle(FaceRectangle);
-      NotFit = !new Rectangle(Point.Empty, bitmap.Size).Contains(CropRectangle);
+      Rectangle crop = GetCropRectangle(FaceRectangle), picture = new Rectangle(Point.Empty, bitmap.Size);
+      NotFit = !picture.Contains(crop);
+      CropRectangle = Rectangle.Intersect(crop, picture);
     }
 
     /// <summary>
@@ -33,7 +34,7 @@ namespace ImageProcessorModule
     public Rectangle CropRectangle { get; private set; }
 
     /// <summary>
-    /// The crop frame leaves the picture.
+    /// The crop frame leaves the picture (<see cref="CropRectangle"/> is then only its part inside).
     /// </summary>
     public bool NotFit { get; private set; }
 
