@@ -34,20 +34,6 @@ namespace inPhoto.Tests
             public TestModule(ApplicationSettingsBase settings) => this.Add(settings, SettingsType.CropFrame);
         }
 
-        private class Messages : Mars.inPhoto.Core.Services.IMessagingService
-        {
-            public readonly List<string> Shown = new List<string>();
-            public void Info(string message) => this.Shown.Add(message);
-            public void Error(string message) => this.Shown.Add(message);
-            public void Warn(string message) => this.Shown.Add(message);
-            public void Exclamation(string message) => this.Shown.Add(message);
-            public bool QuestionDialog(string message) => true;
-            public bool ErrorDialog(string message) => false;
-            public bool WarnDialog(string message) => true;
-            public bool InputDialog(string title, string description, out string input) { input = null; return false; }
-            public bool NumberInputDialog(string title, string description, int minValue, int maxValue, ref int value) => false;
-        }
-
         private class OptionPage : UserControl, IOptionPage
         {
             public OptionPage(int index) => this.Index = index;
@@ -99,7 +85,7 @@ namespace inPhoto.Tests
         {
             var settings = new TestSettings { OptionsProfilesValue = "kept" };
             CoreSettingsProvider.Init(new ModuleAppSettings[] { new TestModule(settings) });
-            var messages = new Messages();
+            var messages = new ApplicationTests.Messages();
             var profiles = new ProfilesService(messages);
             var name = "test " + Guid.NewGuid().ToString("N");
 
@@ -153,7 +139,7 @@ namespace inPhoto.Tests
         [Fact]
         public void AnUnknownProfileIsReportedByName()
         {
-            var messages = new Messages();
+            var messages = new ApplicationTests.Messages();
             new ProfilesService(messages).Apply("no such profile");
 
             Assert.Contains("no such profile", messages.Shown.Single());

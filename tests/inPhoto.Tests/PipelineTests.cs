@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reactive.Concurrency;
 using ImageProcessorModule;
 using Mars.Common.Tools;
@@ -20,6 +21,14 @@ namespace inPhoto.Tests
         {
             public Bitmap Received;
             public void Receive(ProcessorContext context) => this.Received = context.Preview;
+        }
+
+        private class NoOptions : Mars.inPhoto.Core.Options.IOptionsService
+        {
+            public void IncludePage(Mars.Common.Options.IOptionPage page) { }
+            public void ExcludePages(Predicate<Mars.Common.Options.IOptionPage> predicate) { }
+            public void OnlyPages(Predicate<Mars.Common.Options.IOptionPage> predicate) { }
+            public bool Show() => false;
         }
 
         private static Bitmap Blank(int width, int height)
@@ -51,6 +60,35 @@ namespace inPhoto.Tests
                 Assert.True(processor.NotFit);
                 Assert.Equal(new Rectangle(65, 60, 135, 140), processor.CropRectangle); // the live view draws only inside
             }
+        }
+
+        [Fact]
+        public void CaptureToFileNamesThePictureFromPrefixAndCounterAndKeepsAnExistingName()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var settings = CoreSettings.Default;
+            settings.ImageFolder = folder;
+            settings.ImagePrefix = "id";
+            settings.ImageCounter = 7;
+            settings.UseImageCounter = true;
+            settings.AskBeforeSave = settings.OverwriteExistingImage = settings.LimitImageSize = false;
+            settings.DestinationFormat = 2; // .jpg
+            var saver = new ImageSaver(() => new NoOptions(), new ApplicationTests.Messages(), ImmediateScheduler.Instance);
+
+            var maker = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
+            maker.Id = 0x010F; // the camera's EXIF tags come along; Mono keeps none on a picture made in memory
+            maker.Type = 2;
+            maker.Value = new byte[] { 67, 0 };
+            maker.Len = 2;
+            saver.Save(Blank(30, 40), new[] { maker });
+            settings.UseImageCounter = false;
+            saver.Save(Blank(30, 40), new PropertyItem[0]);
+            saver.Save(Blank(30, 40), new PropertyItem[0]);
+
+            Assert.Equal(8, settings.ImageCounter);
+            Assert.Equal(new[] { "id (1).jpg", "id.jpg", "id0007.jpg" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+            using (var saved = Image.FromFile(Path.Combine(folder, "id0007.jpg")))
+                Assert.Equal(ImageFormat.Jpeg, saved.RawFormat);
         }
 
         [Fact]
