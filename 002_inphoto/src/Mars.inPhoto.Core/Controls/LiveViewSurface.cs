@@ -62,9 +62,7 @@ namespace Mars.inPhoto.Core.Controls
 		/// </summary>
 		internal Rectangle GetPictureBounds()
 		{
-			var scale = Math.Min((double)this.ClientSize.Width / this.image.Width, (double)this.ClientSize.Height / this.image.Height);
-			var size = this.image.Size.Scale(scale);
-			return new Rectangle(new Point((this.ClientSize.Width - size.Width) / 2, (this.ClientSize.Height - size.Height) / 2), size);
+			return ResizingUtils.StretchTo(this.image.Size, this.ClientSize);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
