@@ -41,7 +41,9 @@ namespace inPhoto.Tests
         {
             // the program runs as a user starts it: inPhoto.exe is the entry assembly of its own domain
             var dir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            var domain = AppDomain.CreateDomain("inPhoto", null, new AppDomainSetup { ApplicationBase = dir, ConfigurationFile = Path.Combine(dir, "inPhoto.exe.config") });
+            var config = Path.Combine(Path.GetTempPath(), "inPhoto.exe.config"); // no setting hides demo mode
+            File.WriteAllText(config, File.ReadAllText(Path.Combine(dir, "inPhoto.exe.config")).Replace("<appSettings>", "<appSettings><add key=\"TxtRes.DemoMode\" value=\"\" />"));
+            var domain = AppDomain.CreateDomain("inPhoto", null, new AppDomainSetup { ApplicationBase = dir, ConfigurationFile = config });
             domain.DoCallBack(MainWindowProbe.Install);
             domain.ExecuteAssembly(Path.Combine(dir, "inPhoto.exe"), new string[0]);
 

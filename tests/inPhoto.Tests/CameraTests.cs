@@ -6,6 +6,8 @@ using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using System.Threading;
+using Autofac;
 using System.Windows.Forms;
 using Mars.inPhoto.Core;
 using Mars.inPhoto.Core.Processing;
@@ -45,9 +47,17 @@ namespace inPhoto.Tests
         private class ErrorHandler : ICameraErrorHanlder
         {
             public CameraError Error;
-            public bool NeedsReconnect => false;
+            public Action WhileShown = () => { };
+            public readonly ManualResetEventSlim Closed = new ManualResetEventSlim();
+            public bool NeedsReconnect => true;
             public string Message => "camera lost";
-            public void HandleError(CameraError error, Func<bool> isManualExpositionSupported) => this.Error = error;
+
+            public void HandleError(CameraError error, Func<bool> isManualExpositionSupported)
+            {
+                this.Error = error;
+                this.WhileShown();
+                this.Closed.Set();
+            }
         }
 
         private class Status : IStatusService
@@ -187,6 +197,48 @@ namespace inPhoto.Tests
             Assert.Equal("camera lost", this.status.Text);
             Assert.False(controller.IsCameraConnected);
             Assert.NotNull(released);
+        }
+    
+        [Fact]
+        public void ACameraThatConnectsWhileTheErrorIsShownStaysConnected()
+        {
+            this.AddPicture("a.png", ImageFormat.Png);
+            var controller = this.Connect("a");
+            var disconnected = controller.CameraConnected.Where(connected => !connected).FirstAsync().ToTask();
+            this.errors.WhileShown = () =>
+            {
+                this.AddPicture("a.png", ImageFormat.Png);
+                controller.ConnectCamera(new CameraList().Get().Single());
+            };
+
+            File.Delete(Path.Combine(this.folder, "a.png"));
+
+            try
+            {
+                Assert.True(this.errors.Closed.Wait(TimeSpan.FromSeconds(10)));
+                Assert.False(disconnected.Wait(TimeSpan.FromSeconds(1)));
+                Assert.True(controller.IsCameraConnected);
+            }
+            finally
+            {
+                controller.Stop();
+            }
+        }
+
+        [Fact]
+        public void SettingsWindowClosedBeforeTheProgramEndsIsNotDisposedAgain()
+        {
+            this.AddPicture("a.png", ImageFormat.Png);
+            var controller = this.Connect("a");
+            var builder = new ContainerBuilder();
+            builder.RegisterModule(new PsGuiModule(new ApplicationInformation("inPhoto ID", Mars.Common.DeviceType.Printer, Mars.Common.ProductType.ID, 0, new Mars.Common.Profiles.ModuleAppSettings[0])));
+            var container = builder.Build();
+            var settingsWindow = new CameraSettingsUI(controller, container.Resolve<Func<ICameraSettingsForm>>(), null);
+            settingsWindow.Show();
+            settingsWindow.Close();
+
+            Assert.Null(Record.Exception(() => container.Dispose())); // as the program ends
+            controller.Stop();
         }
     }
 }

@@ -59,7 +59,7 @@ namespace inPhoto.Tests
     }
 
     [Fact]
-    public void OptionsFormAppliesItsChoicesToTheSettings()
+    public void OptionsFormAppliesAndKeepsItsChoices()
     {
       var settings = new BackgroundCorrection.Properties.Settings();
       var applied = 0;
@@ -74,10 +74,11 @@ namespace inPhoto.Tests
         Find<Button>("btnApply").PerformClick();
       }
 
+      var saved = new BackgroundCorrection.Properties.Settings(); // as after a restart
       Assert.Equal(1, applied);
-      Assert.True(settings.Enabled);
-      Assert.Equal((int)BackgroundCorrectionMode.WhiteBalance, settings.Mode);
-      Assert.Equal("Shade", settings.Preset);
+      Assert.True(saved.Enabled);
+      Assert.Equal((int)BackgroundCorrectionMode.WhiteBalance, saved.Mode);
+      Assert.Equal("Shade", saved.Preset);
     }
 
     [Fact]

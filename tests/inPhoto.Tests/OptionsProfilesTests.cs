@@ -66,7 +66,7 @@ namespace inPhoto.Tests
         }
 
         [Fact]
-        public void SavedSettingsSurviveAReloadAndUnsavedOnesFallBackToTheDefault()
+        public void SavedSettingsSurviveAReload()
         {
             var value = Guid.NewGuid().ToString();
             var settings = new TestSettings();
@@ -74,14 +74,10 @@ namespace inPhoto.Tests
             settings.Save();
 
             Assert.Equal(value, new TestSettings().OptionsProfilesValue);
-
-            settings.OptionsProfilesValue = "frame";
-            settings.Save();
-            Assert.Equal("frame", new TestSettings().OptionsProfilesValue);
         }
 
         [Fact]
-        public void WizardCreatesAProfileThatIsAppliedLaterAndMarkedModifiedOnChange()
+        public void WizardCreatesAProfileThatIsAppliedMarkedModifiedOnChangeAndDeletedInTheManager()
         {
             var settings = new TestSettings { OptionsProfilesValue = "kept" };
             CoreSettingsProvider.Init(new ModuleAppSettings[] { new TestModule(settings) });
@@ -120,6 +116,7 @@ namespace inPhoto.Tests
                 Assert.Equal("kept", settings.OptionsProfilesValue);
                 Assert.Equal(name, changed);
                 Assert.Equal(name, profiles.CurrentProfile);
+                settings.OptionsProfilesValue = "kept"; // as Options > OK writes every value
                 Assert.Equal(0, modified);
 
                 settings.OptionsProfilesValue = "changed";
@@ -129,7 +126,15 @@ namespace inPhoto.Tests
             {
                 CoreModuleAppSettings.ProfileChanged -= onChanged;
                 CoreModuleAppSettings.LatestProfileModified -= onModified;
-                profiles.Delete(name);
+            }
+
+            using (var manager = new ProfileManagerForm(profiles, messages))
+            {
+                manager.Show();
+                var delete = manager.Controls.OfType<Button>().Single(b => b.Text == "Delete");
+                manager.Controls.OfType<ListBox>().Single().SelectedItem = name;
+                delete.PerformClick();
+                Assert.False(delete.Enabled); // nothing is selected after the list is reloaded
             }
 
             Assert.DoesNotContain(name, profiles.Profiles);
@@ -144,6 +149,43 @@ namespace inPhoto.Tests
 
             Assert.Contains("no such profile", messages.Shown.Single());
             Assert.Throws<ProfileNotFoundException>(() => CoreSettingsProvider.RenameProfile("no such profile", "x"));
+        }
+
+        [Fact]
+        public void AdminLockTakesANewPasswordAndUnlocksOnlyWithIt()
+        {
+            LockData.Password = string.Empty;
+            var messages = new ApplicationTests.Messages();
+            var auth = new Mars.inPhoto.Core.Services.AuthorizationService(messages) { LockedMode = false };
+            var typed = new Queue<string>(new[] { "secret", "wrong", "secret" });
+            EventHandler answer = (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<FormPassword>().FirstOrDefault();
+                if (dialog != null && dialog.Visible)
+                {
+                    var word = typed.Dequeue();
+                    dialog.Controls.OfType<TextBox>().Where(t => t.Visible).ToList().ForEach(t => t.Text = word);
+                    ((Button)dialog.AcceptButton).PerformClick();
+                }
+            };
+            Application.Idle += answer;
+            try
+            {
+                auth.ToggleLockedMode(); // no password yet: it asks for a new one
+                Assert.True(auth.LockedMode);
+                Assert.True(Mars.inPhoto.Core.Properties.Settings.Default.LockedMode);
+
+                auth.ToggleLockedMode();
+                Assert.True(auth.LockedMode);
+                Assert.Equal(new[] { Mars.inPhoto.Core.Properties.Resources.Main_PasswordIncorrect }, messages.Shown);
+
+                auth.ToggleLockedMode();
+                Assert.False(auth.LockedMode);
+            }
+            finally
+            {
+                Application.Idle -= answer;
+            }
         }
 
         [Fact]

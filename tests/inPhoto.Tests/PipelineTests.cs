@@ -5,8 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Reactive.Concurrency;
 using ImageProcessorModule;
-using Mars.Common.Tools;
 using Mars.inPhoto.Core;
+using Mars.inPhoto.Core.CaptureDestinations;
 using Mars.inPhoto.Core.Processing;
 using Mars.inPhoto.Core.Processors;
 using Xunit;
@@ -58,7 +58,24 @@ namespace inPhoto.Tests
             using (var processor = new ImageProcessor(picture, face))
             {
                 Assert.True(processor.NotFit);
-                Assert.Equal(new Rectangle(65, 60, 135, 140), processor.CropRectangle); // the live view draws only inside
+                Assert.Equal(new Rectangle(65, 60, 150, 200), processor.CropRectangle); // the capture fills the rest white
+
+                var detection = new FaceDetectionResult { IsFaceDetected = true, NotFit = true, Crop = processor.CropRectangle, Face = face };
+                new FaceDrawingProcessor().Process(new ProcessorContext { Preview = picture, FaceDetectionResult = detection });
+                Assert.Equal(Color.Red.ToArgb(), picture.GetPixel(63, 150).ToArgb()); // the live view draws it inside the picture
+            }
+        }
+
+        [Fact]
+        public void FaceIsFoundInTheHeadAndTheIdFrameFitsAroundIt()
+        {
+            new IDImageProcessing().ResetSettings();
+            using (var picture = new Bitmap(Path.Combine(Path.GetDirectoryName(typeof(PipelineTests).Assembly.Location), "face.jpg")))
+            using (var processor = new ImageProcessor(picture, Rectangle.Empty))
+            {
+                Assert.True(new Rectangle(25, 5, 105, 115).Contains(processor.FaceRectangle));
+                Assert.InRange(processor.FaceRectangle.Width, 40, 105);
+                Assert.False(processor.NotFit);
             }
         }
 
@@ -206,17 +223,17 @@ namespace inPhoto.Tests
         }
 
         [Fact]
-        public void SaveToRawWritesWidthHeightBitsAndTheRows()
+        public void CaptureToTwainWritesWidthHeightBitsAndTheRowsAndSignalsTheTransfer()
         {
-            string file = Path.GetTempFileName();
+            using (var transfer = new System.Threading.Semaphore(0, 1, "inPhoto.Twain.Transfer"))
             using (var picture = Blank(3, 2))
             {
                 picture.SetPixel(0, 0, Color.FromArgb(10, 20, 30));
-                UnmanagedUtilities.SaveToRaw(picture, file);
+                new TwainCaptureDestination().Receive(new ProcessorContext { Preview = picture });
+                Assert.True(transfer.WaitOne(0));
             }
 
-            var reader = new BinaryReader(new MemoryStream(File.ReadAllBytes(file)));
-            File.Delete(file);
+            var reader = new BinaryReader(new MemoryStream(File.ReadAllBytes(Path.Combine(Mars.Common.AppInfo.TempDir, "twain"))));
             Assert.Equal(new[] { 3, 2, 24 }, new[] { reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32() });
             Assert.Equal(new byte[] { 30, 20, 10, 255, 255, 255 }, reader.ReadBytes(6));
             Assert.Equal(2 * 3 * 3 - 6, reader.BaseStream.Length - reader.BaseStream.Position);

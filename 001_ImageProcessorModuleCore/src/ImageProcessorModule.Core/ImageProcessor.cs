@@ -19,9 +19,8 @@ namespace ImageProcessorModule
       image = new Image<Bgr, byte>(bitmap);
       Rectangle found = ImageProcessingAlgoFactory.Create().GetObjectRectangle(image);
       FaceRectangle = found.IsEmpty ? defaultFaceRect : found;
-      Rectangle crop = GetCropRectangle(FaceRectangle), picture = new Rectangle(Point.Empty, bitmap.Size);
-      NotFit = !picture.Contains(crop);
-      CropRectangle = Rectangle.Intersect(crop, picture);
+      CropRectangle = GetCropRectangle(FaceRectangle);
+      NotFit = !new Rectangle(Point.Empty, bitmap.Size).Contains(CropRectangle);
     }
 
     /// <summary>
@@ -34,7 +33,7 @@ namespace ImageProcessorModule
     public Rectangle CropRectangle { get; private set; }
 
     /// <summary>
-    /// The crop frame leaves the picture (<see cref="CropRectangle"/> is then only its part inside).
+    /// The crop frame leaves the picture.
     /// </summary>
     public bool NotFit { get; private set; }
 

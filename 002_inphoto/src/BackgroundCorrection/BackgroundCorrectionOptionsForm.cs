@@ -47,6 +47,7 @@ namespace Mars.inPhoto.Core.Processors
       settings.Mode = rbNormalization.Checked ? 0 : 1;
       settings.Preset = ((CorrectionPreset)cmbPreset.SelectedItem).Name;
       settings.ProcessPreview = chkProcessOnPreview.Checked;
+      settings.Save();
       settingsChanged();
     }
     

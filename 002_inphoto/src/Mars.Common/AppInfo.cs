@@ -1,7 +1,6 @@
 namespace Mars.Common
 {
     using System;
-    using System.Configuration;
     using System.IO;
     using System.Reflection;
 
@@ -59,12 +58,11 @@ namespace Mars.Common
         }
 
         /// <summary>
-        /// Takes the shared texts that the product's config customizes (appSettings "TxtRes.Name").
+        /// Takes the shared texts that the product's config customizes.
         /// </summary>
         public static void LoadCustomizedStrings()
         {
-            TxtRes.DemoMode = ConfigurationManager.AppSettings["TxtRes.DemoMode"] ?? TxtRes.DemoMode;
-            TxtRes.DemoText = ConfigurationManager.AppSettings["TxtRes.DemoText"] ?? TxtRes.DemoText;
+            // None: TxtRes holds only the demo-mode texts, and no setting may weaken demo mode.
         }
 
         private static string CreateDir(string path)

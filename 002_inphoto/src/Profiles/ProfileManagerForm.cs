@@ -18,6 +18,7 @@ namespace Mars.inPhoto.Core.Profiles
 
         private readonly ListBox lstProfiles = new ListBox { Location = new Point(12, 12), Size = new Size(220, 186), IntegralHeight = false };
         private readonly Label lblTypes = new Label { Location = new Point(12, 204), Size = new Size(330, 32) };
+        private readonly Button[] buttons;
 
         public ProfileManagerForm(IProfilesService profiles, IMessagingService messaging)
         {
@@ -32,7 +33,7 @@ namespace Mars.inPhoto.Core.Profiles
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
 
-            var buttons = new[]
+            this.buttons = new[]
             {
                 this.CreateButton("Apply", 12, this.ApplySelected),
                 this.CreateButton("Rename...", 41, this.RenameSelected),
@@ -42,14 +43,9 @@ namespace Mars.inPhoto.Core.Profiles
             var close = new Button { Text = "Close", Location = new Point(244, 175), Size = new Size(98, 23), DialogResult = DialogResult.Cancel };
             this.CancelButton = close;
             this.Controls.AddRange(new Control[] { this.lstProfiles, this.lblTypes, close });
-            this.Controls.AddRange(buttons);
+            this.Controls.AddRange(this.buttons);
 
-            this.lstProfiles.SelectedIndexChanged += (s, e) =>
-            {
-                var name = this.Selected;
-                buttons.ToList().ForEach(b => b.Enabled = name != null);
-                this.lblTypes.Text = name == null ? string.Empty : string.Join(", ", this.profiles.ProfileInfo(name).Types);
-            };
+            this.lstProfiles.SelectedIndexChanged += (s, e) => this.FollowSelection();
             this.LoadProfiles(null);
         }
 
@@ -70,6 +66,14 @@ namespace Mars.inPhoto.Core.Profiles
             this.lstProfiles.Items.Clear();
             this.lstProfiles.Items.AddRange(this.profiles.Profiles.Cast<object>().ToArray());
             this.lstProfiles.SelectedItem = selected;
+            this.FollowSelection(); // Mono raises no SelectedIndexChanged when the list is reloaded
+        }
+
+        private void FollowSelection()
+        {
+            var name = this.Selected;
+            this.buttons.ToList().ForEach(b => b.Enabled = name != null);
+            this.lblTypes.Text = name == null ? string.Empty : string.Join(", ", this.profiles.ProfileInfo(name).Types);
         }
 
         private void ApplySelected()

@@ -166,7 +166,12 @@ namespace Mars.inPhoto.Ps
         {
             var handler = this.createErrorHandler();
             handler.HandleError(error, isManualExpositionSupported);
-            this.OnCameraDisconnected(handler.NeedsReconnect, handler.Message);
+
+            // a camera that connected while the error was shown stays connected
+            if (this.camera == null)
+            {
+                this.OnCameraDisconnected(handler.NeedsReconnect, handler.Message);
+            }
         }
 
         private void Release()

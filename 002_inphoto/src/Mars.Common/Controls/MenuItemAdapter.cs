@@ -46,12 +46,6 @@ namespace Mars.Common.Controls
             set { this.item.Text = value; }
         }
 
-        public Image Image
-        {
-            get { return this.item.Image; }
-            set { this.item.Image = value; }
-        }
-
         public Keys ShortcutKeys
         {
             get { return this.MenuStripItem.ShortcutKeys; }

@@ -2,7 +2,6 @@ namespace Mars.inPhoto.Core
 {
     using System;
     using System.Collections.Generic;
-    using System.ComponentModel;
     using System.Configuration;
     using System.IO;
     using System.Linq;
@@ -19,7 +18,7 @@ namespace Mars.inPhoto.Core
     public static class CoreSettingsProvider
     {
         // state rather than preference: never held by a profile
-        private static readonly string[] NotInProfile = { "Profile", "LockedMode", "LockOnExit", "ImageCounter", "MainFormLocation", "MainFormSize", "MainFormWindowState", "CameraControlsLocation" };
+        private static readonly string[] NotInProfile = { "Profile", "LockedMode", "LockOnExit", "ImageCounter", "MainFormLocation", "MainFormSize", "MainFormWindowState", "CameraControlsLocation", "CameraName" };
 
         private static ModuleAppSettings[] modules = new ModuleAppSettings[0];
 
@@ -35,7 +34,7 @@ namespace Mars.inPhoto.Core
             modules = modulesSettings;
             foreach (var settings in AllSettings())
             {
-                settings.Key.PropertyChanged += OnSettingChanged;
+                settings.Key.SettingChanging += OnSettingChanging;
             }
         }
 
@@ -141,10 +140,10 @@ namespace Mars.inPhoto.Core
             Save(document);
         }
 
-        private static void OnSettingChanged(object sender, PropertyChangedEventArgs e)
+        private static void OnSettingChanging(object sender, SettingChangingEventArgs e)
         {
             var current = Settings.Default.Profile;
-            if (applying || string.IsNullOrEmpty(current) || NotInProfile.Contains(e.PropertyName))
+            if (applying || string.IsNullOrEmpty(current) || NotInProfile.Contains(e.SettingName) || Equals(((ApplicationSettingsBase)sender)[e.SettingName], e.NewValue))
             {
                 return;
             }

@@ -46,7 +46,7 @@ namespace Mars.inPhoto.Core.Processors
                 }
                 else
                 {
-                    var cropRect = rects.Crop;
+                    var cropRect = Rectangle.Intersect(rects.Crop, new Rectangle(zeroPoint, image.Size));
                     var borderRect = new Rectangle(
                         cropRect.X - CropPenWidth,
                         cropRect.Y - CropPenWidth,

@@ -13,7 +13,7 @@ namespace Mars.inPhoto.Ps.Gui
         protected override void Load(ContainerBuilder builder)
         {
             base.Load(builder);
-            builder.RegisterType(GetCameraSettingsFormType()).As<ICameraSettingsForm>();
+            builder.RegisterType(GetCameraSettingsFormType()).As<ICameraSettingsForm>().ExternallyOwned();
             builder.RegisterType<FatalErrorDialog>().AsSelf();
         }
 
