@@ -7,8 +7,8 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading;
-using Autofac;
 using System.Windows.Forms;
+using Autofac;
 using Mars.inPhoto.Core;
 using Mars.inPhoto.Core.Processing;
 using Mars.inPhoto.Core.Services;
@@ -198,7 +198,7 @@ namespace inPhoto.Tests
             Assert.False(controller.IsCameraConnected);
             Assert.NotNull(released);
         }
-    
+
         [Fact]
         public void ACameraThatConnectsWhileTheErrorIsShownStaysConnected()
         {
