@@ -193,6 +193,8 @@ namespace inPhoto.Tests
         {
             Assert.Equal("[inPhoto_LOCKED_MODE]pässword", CryptServices.Decrypt(CryptServices.Encrypt("[inPhoto_LOCKED_MODE]pässword")));
             Assert.NotEqual("secret", CryptServices.Encrypt("secret"));
+            Assert.NotEqual(CryptServices.Encrypt("secret"), CryptServices.Encrypt("secret")); // no fixed key and IV
+            Assert.Equal("[inPhoto_LOCKED_MODE]secret", CryptServices.Decrypt("bqDsFEHRjylFtfVZEw5epheMKeLRC+0nrAcl4y2vElk=")); // kept before with them
             Assert.Equal(string.Empty, CryptServices.Decrypt(null));
         }
 

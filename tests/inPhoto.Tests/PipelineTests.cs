@@ -11,6 +11,7 @@ using Mars.inPhoto.Core.Processing;
 using Mars.inPhoto.Core.Processors;
 using Xunit;
 using CoreSettings = Mars.inPhoto.Core.Properties.Settings;
+using ImageFormatConverter = Mars.inPhoto.Core.Processing.ImageFormatConverter;
 
 namespace inPhoto.Tests
 {
@@ -106,6 +107,28 @@ namespace inPhoto.Tests
             Assert.Equal(new[] { "id (1).jpg", "id.jpg", "id0007.jpg" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
             using (var saved = Image.FromFile(Path.Combine(folder, "id0007.jpg")))
                 Assert.Equal(ImageFormat.Jpeg, saved.RawFormat);
+        }
+
+        [Fact]
+        public void ConversionLeavesAPictureOfItsTypeInOtherLettersAndAFailedTagRestoreKeepsThePicture()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var upper = Path.Combine(folder, "id.JPG");
+            Blank(30, 40).Save(upper, ImageFormat.Jpeg);
+            Assert.Equal(upper, new ImageFormatConverter(ImageFormatConverter.Infos[2]).Convert(upper));
+            Assert.True(File.Exists(upper));
+
+            var tagged = Path.Combine(folder, "tagged.tif");
+            Blank(30, 40).Save(tagged, ImageFormat.Tiff);
+            var tags = new ExifTagsContainer();
+            tags.LoadTags(tagged);
+            var icon = Path.Combine(folder, "id.ico");
+            using (var stream = File.Create(icon))
+                Icon.FromHandle(Blank(16, 16).GetHicon()).Save(stream);
+            var length = new FileInfo(icon).Length;
+            Assert.Throws<ArgumentException>(() => tags.RestoreTags(icon)); // no encoder: every save fails, the last one too
+            Assert.Equal(length, new FileInfo(icon).Length);
         }
 
         [Fact]

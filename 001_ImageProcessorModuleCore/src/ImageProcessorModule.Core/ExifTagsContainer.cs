@@ -126,6 +126,11 @@ namespace ImageProcessorModule
           badKeys.Add(tag.Id);
         }
       }
+      if (badKeys.Count > 0)
+      {
+        // The last save may have failed: save once more without the excluded properties.
+        image.Save(fileName, preserveFormat ? sourceFormat : image.RawFormat);
+      }
       foreach (int key in badKeys)
       {
         Log.WarnFormat("Excluded property id: {0}", key);

@@ -7,21 +7,18 @@ namespace Mars.inPhoto.Core.Profiles
 
     using global::Mars.inPhoto.Core.Profiles.Wizard;
     using global::Mars.inPhoto.Core.Services;
-    using global::Mars.inPhoto.Core.UI;
 
     internal class ProfilesUI : IProfilesUI
     {
         private readonly Func<ProfileCreationWizard> wizardFactory;
         private readonly IProfilesService profiles;
         private readonly IMessagingService messaging;
-        private readonly IMainForm mainForm;
 
-        public ProfilesUI(Func<ProfileCreationWizard> wizardFactory, IProfilesService profiles, IMessagingService messaging, IMainForm mainForm)
+        public ProfilesUI(Func<ProfileCreationWizard> wizardFactory, IProfilesService profiles, IMessagingService messaging)
         {
             this.wizardFactory = wizardFactory;
             this.profiles = profiles;
             this.messaging = messaging;
-            this.mainForm = mainForm;
         }
 
         public void NewProfile()
@@ -51,7 +48,7 @@ namespace Mars.inPhoto.Core.Profiles
                 menu.Items.Add(new ToolStripMenuItem("(no profiles)") { Enabled = false });
             }
 
-            menu.Show(this.mainForm.RightPanel, location);
+            menu.Show(location);
         }
 
         public void ShowUpdateProfile()

@@ -1090,8 +1090,8 @@ namespace Mars.inPhoto.Core.UI
         protected void ShowSelectProfileMenu()
         {
             // point must be in screen coordinates
-            var location = this.btnSelectProfile.Location;
-            var p = new Point(location.X, this.btnSelectProfile.Location.Y + this.btnSelectProfile.Height);
+            var location = this.btnSelectProfile.PointToScreen(Point.Empty);
+            var p = new Point(location.X, location.Y + this.btnSelectProfile.Height);
 
             this.ProfilesUI.ShowSelectProfileMenu(p);
         }

@@ -100,7 +100,7 @@ namespace Mars.inPhoto.Core.Processing
     protected bool ShouldLeaveSourceFileIntact(string fileName)
     {
       bool anySource = extension == string.Empty;
-      bool sameExtension = Path.GetExtension(fileName) == extension;
+      bool sameExtension = string.Equals(Path.GetExtension(fileName), extension, StringComparison.OrdinalIgnoreCase);
   
       return anySource || sameExtension;
     }
