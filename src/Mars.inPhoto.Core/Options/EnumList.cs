@@ -49,9 +49,8 @@ namespace Mars.inPhoto.Core.Options
             IList<EnumItem<T>> enumList = new List<EnumItem<T>>();
             foreach (var enumParam in Enum.GetValues(typeof(T)))
             {
-                var des = GetEnumParameterDescription((T)enumParam, rm);
-                var item = new EnumItem<T>((T)enumParam, des);
-                enumList.Add(item);
+                var description = GetEnumParameterDescription((T)enumParam, rm);
+                enumList.Add(new EnumItem<T>((T)enumParam, description));
             }
             return enumList;
         }
@@ -59,22 +58,22 @@ namespace Mars.inPhoto.Core.Options
         private static string GetEnumParameterDescription(T enumItem, ResourceManager rm)
         {
             var field = enumItem.GetType().GetField(enumItem.ToString());
-            var attribArray = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
-            if (attribArray.Length == 0)
+            var attributes = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            if (attributes.Length == 0)
             {
                 return enumItem.ToString();
             }
-            var attrib = attribArray[0].Description;
-            if (rm == null || string.IsNullOrEmpty(attrib))
+            var descriptionKey = attributes[0].Description;
+            if (rm == null || string.IsNullOrEmpty(descriptionKey))
             {
-                return attrib;
+                return descriptionKey;
             }
-            var des = rm.GetString(attrib);
-            if (string.IsNullOrEmpty(des))
+            var localizedDescription = rm.GetString(descriptionKey);
+            if (string.IsNullOrEmpty(localizedDescription))
             {
-                return attrib;
+                return descriptionKey;
             }
-            return des;
+            return localizedDescription;
         }
     }
 }

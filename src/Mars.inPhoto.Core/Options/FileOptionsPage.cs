@@ -38,7 +38,7 @@ namespace Mars.inPhoto.Core.Options
         public FileOptionsPage()
         {
             Size = new Size(392, 345);
-            cmbFormat.Items.AddRange(ImageFormatConverter.Infos.Select(i => (object)i.Extension.TrimStart('.').ToUpperInvariant()).ToArray());
+            cmbFormat.Items.AddRange(ImageFormatConverter.Infos.Select(info => info.Extension.TrimStart('.').ToUpperInvariant()).ToArray());
             Controls.AddRange(new Control[]
             {
                 new Label { Text = "Folder:", Location = new Point(0, 3), AutoSize = true }, txtFolder, btnBrowse,

@@ -64,7 +64,7 @@ namespace Mars.inPhoto.Core.Profiles
         private void LoadProfiles(string selected)
         {
             this.lstProfiles.Items.Clear();
-            this.lstProfiles.Items.AddRange(this.profiles.Profiles.Cast<object>().ToArray());
+            this.lstProfiles.Items.AddRange(this.profiles.Profiles);
             this.lstProfiles.SelectedItem = selected;
             this.FollowSelection(); // Mono raises no SelectedIndexChanged when the list is reloaded
         }

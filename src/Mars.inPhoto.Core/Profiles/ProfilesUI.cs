@@ -79,7 +79,7 @@ namespace Mars.inPhoto.Core.Profiles
             using (var form = new Form { Text = "Update profile", ClientSize = new Size(260, 80), FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, ShowInTaskbar = false, StartPosition = FormStartPosition.CenterParent })
             {
                 var list = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 12), Width = 236 };
-                list.Items.AddRange(names.Cast<object>().ToArray());
+                list.Items.AddRange(names);
                 list.SelectedIndex = 0;
                 var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(92, 45) };
                 var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(173, 45) };

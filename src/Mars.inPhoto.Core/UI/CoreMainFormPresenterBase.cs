@@ -685,9 +685,7 @@ namespace Mars.inPhoto.Core.UI
         private void BuildButtons()
         {
             this.commandsPanel = new CommandsPanel { Dock = DockStyle.Fill, Parent = this.mainForm.RightPanel };
-            var buttons = GetButtons();
-
-            buttons.ForEach(x => this.commandsPanel.AddPanelButton(x.Caption, x.Handler, x.Configure));
+            GetButtons().ForEach(x => this.commandsPanel.AddPanelButton(x.Caption, x.Handler, x.Configure));
 
             ApplyTouchscreenInterface();
         }
@@ -784,7 +782,7 @@ namespace Mars.inPhoto.Core.UI
         protected virtual void OnShown(object sender, EventArgs e)
         {
             mainForm.UseWaitCursor = true;
-            var disposable = BusyIndicator.Show(Resources.Main_Loading);
+            var loadingIndicator = BusyIndicator.Show(Resources.Main_Loading);
 
             try
             {
@@ -799,7 +797,7 @@ namespace Mars.inPhoto.Core.UI
             }
             finally
             {
-                disposable.Dispose();
+                loadingIndicator.Dispose();
                 mainForm.ResetWaitCursor();
             }
 
@@ -1091,9 +1089,9 @@ namespace Mars.inPhoto.Core.UI
         {
             // point must be in screen coordinates
             var location = this.btnSelectProfile.PointToScreen(Point.Empty);
-            var p = new Point(location.X, location.Y + this.btnSelectProfile.Height);
+            var menuLocation = new Point(location.X, location.Y + this.btnSelectProfile.Height);
 
-            this.ProfilesUI.ShowSelectProfileMenu(p);
+            this.ProfilesUI.ShowSelectProfileMenu(menuLocation);
         }
 
         /// <summary>
@@ -1138,8 +1136,7 @@ namespace Mars.inPhoto.Core.UI
         {
             mainForm.SetLocked(value);
 
-            var text = value ? Resources.Main_UnblockParameters : Resources.Main_BlockParameters;
-            miAdminLockSettings.Text = text;
+            miAdminLockSettings.Text = value ? Resources.Main_UnblockParameters : Resources.Main_BlockParameters;
             miAdminPassword.Enabled = !value;
             miLockOnExit.Enabled = !value;
 

@@ -57,7 +57,7 @@ namespace Mars.inPhoto.Core.UI
 
     private LiveViewSurface liveViewSurface;
     private OverlayController overlayController;
-    private IDisposable cameraSettingsUIstate;
+    private IDisposable cameraSettingsVisibleSubscription;
     private IDisposable initializingCameraIndicator;
     private IDisposable capturingIndicator;
 
@@ -172,23 +172,23 @@ namespace Mars.inPhoto.Core.UI
 
           new MenuItemAdapter("10%",
             onClick: (s, e) => SetPreviewSize(10))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.LButton},
+          {ShortcutKeys = Keys.Alt | Keys.D1},
 
           new MenuItemAdapter("25%",
             onClick: (s, e) => SetPreviewSize(25))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.RButton},
+          {ShortcutKeys = Keys.Alt | Keys.D2},
 
           new MenuItemAdapter("33%",
             onClick: (s, e) => SetPreviewSize(33))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.LButton | Keys.RButton},
+          {ShortcutKeys = Keys.Alt | Keys.D3},
 
           new MenuItemAdapter("50%",
             onClick: (s, e) => SetPreviewSize(50))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.MButton},
+          {ShortcutKeys = Keys.Alt | Keys.D4},
 
           new MenuItemAdapter("75%",
             onClick: (s, e) => SetPreviewSize(75))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.LButton | Keys.MButton},
+          {ShortcutKeys = Keys.Alt | Keys.D5},
 
           new MenuItemAdapter(Resources.Main_MenuActualSize,
             onClick: (s, e) => SetPreviewSize(100))
@@ -196,23 +196,23 @@ namespace Mars.inPhoto.Core.UI
 
           new MenuItemAdapter("150%",
             onClick: (s, e) => SetPreviewSize(150))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.RButton | Keys.MButton},
+          {ShortcutKeys = Keys.Alt | Keys.D6},
 
           new MenuItemAdapter("200%",
             onClick: (s, e) => SetPreviewSize(200))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.LButton | Keys.RButton | Keys.MButton},
+          {ShortcutKeys = Keys.Alt | Keys.D7},
 
           new MenuItemAdapter("250%",
             onClick: (s, e) => SetPreviewSize(250))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.Back},
+          {ShortcutKeys = Keys.Alt | Keys.D8},
 
           new MenuItemAdapter("300%",
             onClick: (s, e) => SetPreviewSize(300))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey | Keys.LButton | Keys.Back},
+          {ShortcutKeys = Keys.Alt | Keys.D9},
 
           new MenuItemAdapter("400%",
             onClick: (s, e) => SetPreviewSize(400))
-          {ShortcutKeys = Keys.Alt | Keys.Space | Keys.ShiftKey}
+          {ShortcutKeys = Keys.Alt | Keys.D0}
         }
       };
 
@@ -269,13 +269,13 @@ namespace Mars.inPhoto.Core.UI
       var miAdmin = new MenuItemAdapter(Resources.Main_MenuAdmin) { Alignment = ToolStripItemAlignment.Right};
       miAdmin.Items.Add(miAdminLockSettings = new MenuItemAdapter(Resources.Main_BlockParameters, onClick: (s, e) => ToggleLockedMode()));
       miAdmin.Items.Add(miLockOnExit = new MenuItemAdapter(Resources.Main_BlockOnExit, onClick: (s, e) => ToggleBlockOnExit()));
-      miAdmin.Items.Add(miAdminPassword = new MenuItemAdapter(Resources.Main_Password, (Image)Resources.AdminPasswordImage, onClick: (s, e) => ChangePassword()));
+      miAdmin.Items.Add(miAdminPassword = new MenuItemAdapter(Resources.Main_Password, Resources.AdminPasswordImage, onClick: (s, e) => ChangePassword()));
       miAdmin.Items.Add(new MenuItemSeparator());
       miAdmin.Items.Add(miUpdateProfile = new MenuItemAdapter(Resources.Main_MenuUpdateProfile, onClick: (s, e) => UpdateProfile()));
       miAdmin.Items.Add(miNewProfile = new MenuItemAdapter(Resources.Main_MenuNewProfile, onClick: (s, e) => NewProfile()));
       miAdmin.Items.Add(miProfileManager = new MenuItemAdapter(Resources.ProfileManager, onClick: (s, e) => ShowProfileManager()));
 
-      var miHelp = new MenuItemAdapter((Image)Resources.HelpImage)
+      var miHelp = new MenuItemAdapter(Resources.HelpImage)
       {
         ContextMenuText = Resources.Main_Help,
         Alignment = ToolStripItemAlignment.Right,
@@ -302,7 +302,7 @@ namespace Mars.inPhoto.Core.UI
 
     protected override List<ButtonInfo> GetButtons()
     {
-      var buttons = new List<ButtonInfo>
+      return new List<ButtonInfo>
       {
         new(Resources.Main_CaptureToTwain, (s, e) => CaptureToTwain(),
           button =>
@@ -380,7 +380,6 @@ namespace Mars.inPhoto.Core.UI
             btnClose.VisibleChanged += (s, e) => commandsPanel.RepositionButtons();
           }),
       };
-      return buttons;
     }
 
     protected override void ApplySettings()
@@ -420,7 +419,7 @@ namespace Mars.inPhoto.Core.UI
 
       ApplicationController.ConfigureWorker();
 
-      cameraSettingsUIstate = CameraSettingsUI.FormVisible.Subscribe(visible =>
+      cameraSettingsVisibleSubscription = CameraSettingsUI.FormVisible.Subscribe(visible =>
       {
         miCameraSettings.Checked = visible;
         if (!IsCameraConnected) return;
@@ -457,7 +456,7 @@ namespace Mars.inPhoto.Core.UI
     {
       try
       {
-        cameraSettingsUIstate.Dispose();
+        cameraSettingsVisibleSubscription.Dispose();
         ApplicationController.Stop();
       }
       catch
@@ -593,17 +592,17 @@ namespace Mars.inPhoto.Core.UI
 
     private void SelectCamera()
     {
-      ICameraInfo ci;
+      ICameraInfo selectedCamera;
       using (var form = new CameraSelectForm())
       {
         form.SetCameras(ApplicationController.CameraList.Get(), ApplicationController.CurrentCameraID);
         if (form.ShowDialog() != DialogResult.OK) return;
-        ci = form.SelectedCameraInfo;
+        selectedCamera = form.SelectedCameraInfo;
       }
 
-      if (ci == null) return;
+      if (selectedCamera == null) return;
 
-      ConnectToCamera(ci);
+      ConnectToCamera(selectedCamera);
     }
 
     protected override void UpdateInterface(bool enable)
@@ -775,12 +774,12 @@ namespace Mars.inPhoto.Core.UI
       menuCamera.Items.Add(
         miPrevCamera = new(Resources.PreviousCamera,
           onClick: (s, e) => PrevCamera())
-        { ShortcutKeys = Keys.Control | Keys.LButton | Keys.Space });
+        { ShortcutKeys = Keys.Control | Keys.PageUp });
 
       menuCamera.Items.Add(
         miNextCamera = new(Resources.NextCamera,
           onClick: (s, e) => NextCamera())
-        { ShortcutKeys = Keys.Control | Keys.RButton | Keys.Space });
+        { ShortcutKeys = Keys.Control | Keys.PageDown });
 
       menuCamera.Items.Add(
         miNextCameraAuto = new MenuItemAdapter(Resources.NextCameraAuto,
@@ -827,9 +826,9 @@ namespace Mars.inPhoto.Core.UI
       var cameras = ApplicationController.CameraList.Get();
 
       var currentCamera = cameras.FirstOrDefault(ci => ci.ID == ApplicationController.CurrentCameraID);
-      var i = cameras.IndexOf(currentCamera);
-      var j = (i + step + cameras.Count) % cameras.Count;
-      var newCamera = cameras[j];
+      var currentIndex = cameras.IndexOf(currentCamera);
+      var newIndex = (currentIndex + step + cameras.Count) % cameras.Count;
+      var newCamera = cameras[newIndex];
 
       DisconnectThenExecute(() => ApplicationController.ConnectCamera(newCamera));
     }
@@ -841,10 +840,10 @@ namespace Mars.inPhoto.Core.UI
       if (!AppInfo.IsCapture)
         return;
 
-      var m = menuItems[0];
-      var i = m.Items.IndexOf(miProcessingSettings) + 1;
+      var fileMenu = menuItems[0];
+      var insertIndex = fileMenu.Items.IndexOf(miProcessingSettings) + 1;
 
-      m.Items.Insert(i,
+      fileMenu.Items.Insert(insertIndex,
         new MenuItemAdapter(Resources.Main_MenuBackgroundCorrectionOptions,
           onClick: (s, e) => ShowBackgroundCorrectionSettings()));
     }
