@@ -15,15 +15,15 @@ namespace Mars.inPhoto.Core.Overlay
         protected override void InternalDraw(Graphics graphics, Rectangle bounds)
         {
             float centerX = bounds.Left + bounds.Width / 2f;
-            float centerLeft = centerX - 15f / 2f;
-            float centerRight = centerX + 15f / 2f;
+            float centerLeft = centerX - CrossHairSize / 2f;
+            float centerRight = centerX + CrossHairSize / 2f;
             float centerY = bounds.Top + bounds.Height / 2f;
-            float centerUp = centerY - 15f / 2f;
-            float centerDown = centerY + 15f / 2f;
-            graphics.DrawLine(Pen, (float)bounds.Left, centerY, centerLeft, centerY);
-            graphics.DrawLine(Pen, centerRight, centerY, (float)bounds.Right, centerY);
-            graphics.DrawLine(Pen, centerX, (float)bounds.Top, centerX, centerUp);
-            graphics.DrawLine(Pen, centerX, centerDown, centerX, (float)bounds.Bottom);
+            float centerUp = centerY - CrossHairSize / 2f;
+            float centerDown = centerY + CrossHairSize / 2f;
+            graphics.DrawLine(Pen, bounds.Left, centerY, centerLeft, centerY);
+            graphics.DrawLine(Pen, centerRight, centerY, bounds.Right, centerY);
+            graphics.DrawLine(Pen, centerX, bounds.Top, centerX, centerUp);
+            graphics.DrawLine(Pen, centerX, centerDown, centerX, bounds.Bottom);
         }
     }
 }

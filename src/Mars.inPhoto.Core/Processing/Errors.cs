@@ -6,7 +6,7 @@ namespace Mars.inPhoto.Core.Processing
 
     internal static class Errors
     {
-        internal static void ShowCanntDeleteFile(string fileName)
+        internal static void ShowCannotDeleteFile(string fileName)
         {
             string message = string.Format(Resources.Common_CannotDeleteFileError, fileName);
 

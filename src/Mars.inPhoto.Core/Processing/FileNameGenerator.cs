@@ -19,20 +19,16 @@ namespace Mars.inPhoto.Core.Processing
         {
             string fileName = string.Empty;
             string imagePrefix = @params.ImagePrefix;
-            int imageCounter = @params.ImageCounter;
-            string counterText = imageCounter.ToString();
+            string counterText = @params.ImageCounter.ToString();
             bool flattenDate = @params.FlattenDate;
             bool separateYear = @params.SeparateYear;
             bool separateMonth = @params.SeparateMonth;
             bool separateDay = @params.SeparateDay;
             DateTime today = DateTime.Today;
-            int day = today.Day;
-            string dayText = day.ToString().PadLeft(2, '0');
-            int month = today.Month;
-            string monthText = month.ToString().PadLeft(2, '0');
+            string dayText = today.Day.ToString().PadLeft(2, '0');
+            string monthText = today.Month.ToString().PadLeft(2, '0');
             string yearText = today.Year.ToString().Substring(2, 2);
-            char directorySeparatorChar = Path.DirectorySeparatorChar;
-            string separator = directorySeparatorChar.ToString();
+            string separator = Path.DirectorySeparatorChar.ToString();
             if (flattenDate)
             {
                 if (separateYear)
@@ -86,8 +82,7 @@ namespace Mars.inPhoto.Core.Processing
             fileName = fileName + imagePrefix;
             if (@params.UseImageCounter)
             {
-                string paddedCounter = counterText.PadLeft(4, '0');
-                fileName = fileName + paddedCounter;
+                fileName = fileName + counterText.PadLeft(4, '0');
                 @params.AdvanceCounter();
             }
             fileName = fileName + FileNameGenerator.GetTextExtension(format);
@@ -150,9 +145,7 @@ namespace Mars.inPhoto.Core.Processing
                 do
                 {
                     string basePath = Path.Combine(directoryName, originalFileName);
-                    int current = counter;
-                    counter = current + 1;
-                    candidate = string.Format("{0} ({1}){2}", basePath, current, extension);
+                    candidate = string.Format("{0} ({1}){2}", basePath, counter++, extension);
                 }
                 while (File.Exists(candidate));
                 return candidate;

@@ -128,8 +128,7 @@ namespace Mars.inPhoto.Core.Processing
             {
                 messaging.Error(Resources.ImageSizeLimitTooLow);
             }
-            var converter = new ImageFormatConverter(DestinationFormatInfo);
-            converter.Convert(fullFileName);
+            new ImageFormatConverter(DestinationFormatInfo).Convert(fullFileName);
         }
         class TempImage : TempFile
         {
@@ -140,12 +139,12 @@ namespace Mars.inPhoto.Core.Processing
                 try
                 {
                     strategy.Execute(image);
-                    var list = properties.ToList();
+                    var propertyList = properties.ToList();
                     try
                     {
-                        list.ForEach(image.SetPropertyItem);
+                        propertyList.ForEach(image.SetPropertyItem);
                         if (Settings.Default.SetImageResolution)
-                            Exif.SetImageResolution(image, list, Settings.Default.ImageResolution);
+                            Exif.SetImageResolution(image, propertyList, Settings.Default.ImageResolution);
                     }
                     catch (NotSupportedException)//Mono's GDI+ keeps no tags on a picture made in memory
                     {

@@ -76,7 +76,7 @@ namespace Mars.inPhoto.Core.Processing
         {
             foreach (var processor in processors)
             {
-                if (!processor.IsEnabled || (processor.Mode & mode) == 0)
+                if (!processor.IsEnabled || (processor.Mode & mode) == ProcessorMode.None)
                     continue;
                 var preview = context.Preview;
                 processor.Process(context);

@@ -35,8 +35,8 @@ namespace Mars.inPhoto.Core.Processors
     {
       chkProcessingEnabled.Checked = settings.Enabled;
       grpProcessingMode.Enabled = settings.Enabled;
-      rbNormalization.Checked = settings.Mode == 0;
-      rbWhitebalance.Checked = settings.Mode == 1;
+      rbNormalization.Checked = settings.Mode == (int)BackgroundCorrectionMode.Normalization;
+      rbWhitebalance.Checked = settings.Mode == (int)BackgroundCorrectionMode.WhiteBalance;
       cmbPreset.SelectedItem = CorrectionPreset.FindByName(settings.Preset);
       chkProcessOnPreview.Checked = settings.ProcessPreview;
     }
@@ -44,7 +44,7 @@ namespace Mars.inPhoto.Core.Processors
     void ApplySettings()
     {
       settings.Enabled = chkProcessingEnabled.Checked;
-      settings.Mode = rbNormalization.Checked ? 0 : 1;
+      settings.Mode = (int)(rbNormalization.Checked ? BackgroundCorrectionMode.Normalization : BackgroundCorrectionMode.WhiteBalance);
       settings.Preset = ((CorrectionPreset)cmbPreset.SelectedItem).Name;
       settings.ProcessPreview = chkProcessOnPreview.Checked;
       settings.Save();

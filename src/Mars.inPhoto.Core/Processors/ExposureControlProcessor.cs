@@ -21,12 +21,12 @@ namespace Mars.inPhoto.Core.Processors
             var bitmap = context.Preview;
 
             var hslImage = new Image<Hls, byte>(bitmap);
-            var lGray = hslImage[1];
-            var minimum = lGray.ThresholdBinaryInv(new Gray(minLightness - 1), new Gray(255));
-            var maximum = lGray.ThresholdBinary(new Gray(maxLightness - 1), new Gray(255));
+            var lightness = hslImage[1];
+            var underExposedMask = lightness.ThresholdBinaryInv(new Gray(minLightness - 1), new Gray(255));
+            var overExposedMask = lightness.ThresholdBinary(new Gray(maxLightness - 1), new Gray(255));
             var targetImage = new Image<Bgr, byte>(bitmap);
-            targetImage.SetValue(new Bgr(underExpositionColor), minimum);
-            targetImage.SetValue(new Bgr(overExpositionColor), maximum);
+            targetImage.SetValue(new Bgr(underExpositionColor), underExposedMask);
+            targetImage.SetValue(new Bgr(overExpositionColor), overExposedMask);
             if (context.FaceDetectionResult.IsFaceDetected)
             {
                 var clip = Properties.Settings.Default.ZebraClipToFaceRect ? context.FaceDetectionResult.Face : context.FaceDetectionResult.Crop;

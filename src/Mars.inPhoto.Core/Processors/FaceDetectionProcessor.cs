@@ -16,14 +16,13 @@ namespace Mars.inPhoto.Core.Processors
         public Rectangle Face { get; set; }
         public FaceDetectionResult Clone()
         {
-            var result = new FaceDetectionResult
+            return new FaceDetectionResult
             {
                 NotFit = NotFit,
                 IsFaceDetected = IsFaceDetected,
                 Crop = Crop,
                 Face = Face,
             };
-            return result;
         }
     }
     public class FaceDetectionProcessor : ProcessorBase, IDisposable

@@ -13,10 +13,9 @@ namespace Mars.inPhoto.Core.Processors
     {
         private const int CropPenWidth = 2;
         private readonly Pen yellowPen = new Pen(Brushes.Yellow, 1f);
-        private readonly Pen greenPen = new Pen(Brushes.Green, 2f);
-        private readonly Pen redPen = new Pen(Brushes.Red, 2f);
-        private readonly Rectangle by20Rect = new Rectangle(20, 20, 4, 4);
-        private readonly Point zeroPoint = new Point(0, 0);
+        private readonly Pen greenPen = new Pen(Brushes.Green, CropPenWidth);
+        private readonly Pen redPen = new Pen(Brushes.Red, CropPenWidth);
+        private readonly Rectangle noFaceMarkerRect = new Rectangle(20, 20, 4, 4);
         public bool ShowFaceFrame { get; set; }
         /// <summary>
         /// Draw rect of face to frame preview image
@@ -28,25 +27,25 @@ namespace Mars.inPhoto.Core.Processors
                 DrawFace(context.Preview, context.FaceDetectionResult);
             }
         }
-        private void DrawFace(Bitmap image, FaceDetectionResult rects)
+        private void DrawFace(Bitmap image, FaceDetectionResult detection)
         {
             if (image == null)
                 throw new ArgumentNullException("image");
-            if (rects == null)
+            if (detection == null)
                 return;
-            using (var gr = Graphics.FromImage(image))
+            using (var graphics = Graphics.FromImage(image))
             {
-                if (!rects.IsFaceDetected)
+                if (!detection.IsFaceDetected)
                 {
-                    gr.DrawImage(image, zeroPoint);
+                    graphics.DrawImage(image, Point.Empty);
                     if (ShowFaceFrame)
                     {
-                        gr.DrawRectangle(yellowPen, by20Rect);
+                        graphics.DrawRectangle(yellowPen, noFaceMarkerRect);
                     }
                 }
                 else
                 {
-                    var cropRect = Rectangle.Intersect(rects.Crop, new Rectangle(zeroPoint, image.Size));
+                    var cropRect = Rectangle.Intersect(detection.Crop, new Rectangle(Point.Empty, image.Size));
                     var borderRect = new Rectangle(
                         cropRect.X - CropPenWidth,
                         cropRect.Y - CropPenWidth,
@@ -56,16 +55,16 @@ namespace Mars.inPhoto.Core.Processors
                     {
                         using (var grayImage = new Image<Gray, byte>(image))
                         {
-                            gr.DrawImage(grayImage.Bitmap, zeroPoint);
+                            graphics.DrawImage(grayImage.Bitmap, Point.Empty);
                         }
-                        gr.DrawImage(crop, cropRect);
+                        graphics.DrawImage(crop, cropRect);
                     }
-                    gr.DrawImage(image, borderRect, borderRect, GraphicsUnit.Pixel);
+                    graphics.DrawImage(image, borderRect, borderRect, GraphicsUnit.Pixel);
                     if (ShowFaceFrame)
                     {
-                        gr.DrawRectangle(yellowPen, rects.Face);
+                        graphics.DrawRectangle(yellowPen, detection.Face);
                     }
-                    gr.DrawRectangle(rects.NotFit ? redPen : greenPen, borderRect);
+                    graphics.DrawRectangle(detection.NotFit ? redPen : greenPen, borderRect);
                 }
             }
         }

@@ -25,8 +25,7 @@ namespace Mars.inPhoto.Core.Processors
       detection.Face = detection.Face.Scale(scale);
 
       Rectangle target = ResizingUtils.StretchTo(size, TargetSize);
-      var resized = new Bitmap(context.Preview, target.Size);
-      context.Preview = resized;
+      context.Preview = new Bitmap(context.Preview, target.Size);
     }
   }
 }

@@ -51,7 +51,7 @@ namespace Mars.inPhoto.Core.Services
 
             var count = 1;
 
-            var evt = new Semaphore(0, int.MaxValue);
+            var finished = new Semaphore(0, int.MaxValue);
 
             var timer = new System.Windows.Forms.Timer
                             {
@@ -64,7 +64,7 @@ namespace Mars.inPhoto.Core.Services
                         if (count >= this.Seconds)
                         {
                             timer.Enabled = false;
-                            evt.Release();
+                            finished.Release();
                         }
 
                         Log.DebugFormat("Timer: tick {0}", count);                        
@@ -73,7 +73,7 @@ namespace Mars.inPhoto.Core.Services
 
             timer.Enabled = true;
 
-            while (!evt.WaitOne(100))
+            while (!finished.WaitOne(100))
             {
                 Application.DoEvents();
             }

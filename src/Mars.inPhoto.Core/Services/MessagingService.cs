@@ -19,8 +19,7 @@ namespace Mars.inPhoto.Core.Services
                     message,
                     Resources.Common_Info,
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
-            var task = Observable.Start(showMessage, uiScheduler.Value);
-            task.First();
+            Observable.Start(showMessage, uiScheduler.Value).First();
         }
         public void Error(string message)
         {
@@ -78,19 +77,19 @@ namespace Mars.inPhoto.Core.Services
         }
         public bool InputDialog(string title, string description, out string input)
         {
-            string input_ = null;
-            Func<bool> input_dialog = () => Controls.InputDialog.ShowDialog(title, description, out input_);
-            bool result = Observable.Start(input_dialog, uiScheduler.Value).First();
-            input = input_;
+            string enteredText = null;
+            Func<bool> showDialog = () => Controls.InputDialog.ShowDialog(title, description, out enteredText);
+            bool result = Observable.Start(showDialog, uiScheduler.Value).First();
+            input = enteredText;
             return result;
         }
         public bool NumberInputDialog(string title, string description, int minValue, int maxValue, ref int value)
         {
-            int value_ = value;
-            Func<bool> input_dialog = () => Controls.NumberInputDialog.ShowDialog(title, description, minValue, maxValue, ref value_);
+            int enteredValue = value;
+            Func<bool> showDialog = () => Controls.NumberInputDialog.ShowDialog(title, description, minValue, maxValue, ref enteredValue);
 
-            bool result = Observable.Start(input_dialog, uiScheduler.Value).First();
-            value = value_;
+            bool result = Observable.Start(showDialog, uiScheduler.Value).First();
+            value = enteredValue;
             return result;
         }
     }

@@ -7,7 +7,7 @@ namespace Mars.inPhoto.Core.Services
         private readonly CountdownTimer timer;
         private readonly IBusyIndicatorService indicator;
         private readonly IStatusService status;
-        private IDisposable message;
+        private IDisposable busyIndicator;
         public bool Enabled
         {
             get { return timer.Enabled; }
@@ -22,9 +22,9 @@ namespace Mars.inPhoto.Core.Services
         {
             this.indicator = indicator;
             this.status = status;
-            Action onStart = () => message = this.indicator.Show("Timer...");
+            Action onStart = () => busyIndicator = this.indicator.Show("Timer...");
             Action<long> onTick = tick => this.status.Update(string.Format("Timer {0} seconds from {1}", tick, Seconds));
-            Action onStop = () => message.Dispose();
+            Action onStop = () => busyIndicator.Dispose();
             timer = new CountdownTimer(onStart, onTick, onStop);
         }
         public void Start()
