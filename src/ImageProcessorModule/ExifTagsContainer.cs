@@ -20,7 +20,7 @@ namespace ImageProcessorModule
       0x501b
     };
 
-    private string sourcefileName;
+    private string sourceFileName;
     private ImageFormat sourceFormat;
 
     public PropertyItem[] Tags { get; private set; }
@@ -32,12 +32,12 @@ namespace ImageProcessorModule
         Tags = image.PropertyItems;
         sourceFormat = image.RawFormat;
       }
-      sourcefileName = fileName;
+      sourceFileName = fileName;
     }
 
     public void RestoreTags()
     {
-      RestoreTags(sourcefileName);
+      RestoreTags(sourceFileName);
     }
 
     public void RestoreTags(string fileName)
@@ -68,7 +68,7 @@ namespace ImageProcessorModule
 
         try
         {
-          if (fileName == sourcefileName)
+          if (fileName == sourceFileName)
           {
             image.Save(path, sourceFormat);
           }
@@ -81,7 +81,7 @@ namespace ImageProcessorModule
         // So we must catch any exception possible and fall back to the default behavior.
         catch (Exception)
         {
-          FallbackSave(image, path, fileName == sourcefileName);
+          FallbackSave(image, path, fileName == sourceFileName);
         }
       }
       File.Copy(path, fileName, true);

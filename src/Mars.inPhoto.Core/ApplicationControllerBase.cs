@@ -100,9 +100,9 @@ namespace Mars.inPhoto.Core
             exposureControlProcessor.IsEnabled = enable;
         }
 
-        private void WorkerNextFrame(Bitmap previewframe)
+        private void WorkerNextFrame(Bitmap previewFrame)
         {
-            OnNextPreviewFrame((Bitmap)previewframe.Clone());
+            OnNextPreviewFrame((Bitmap)previewFrame.Clone());
         }
 
         protected void OnNextPreviewFrame(Bitmap frame)

@@ -100,16 +100,16 @@ namespace Mars.inPhoto.Core
         private static void SetLanguage()
         {
             Languages.LoadList();
-            string str = string.Join(", ", Languages.GetList().Select(c => c.ToString()));
-            Log.InfoFormat("Localizations found: {0}", str);
+            string localizations = string.Join(", ", Languages.GetList().Select(c => c.ToString()));
+            Log.InfoFormat("Localizations found: {0}", localizations);
 
             string lang = Settings.Default.Language;
             if (string.IsNullOrEmpty(lang))
             {
                 using (RegistryKey appKey = AppInfo.OpenAppRegKey())
                 {
-                    string val = appKey.GetValue("Language") as string;
-                    lang = !string.IsNullOrWhiteSpace(val) ? val : "en";
+                    string registryLanguage = appKey.GetValue("Language") as string;
+                    lang = !string.IsNullOrWhiteSpace(registryLanguage) ? registryLanguage : "en";
                 }
             }
             Languages.SelectedId = lang;

@@ -30,7 +30,7 @@ namespace Mars.inPhoto.Core.Concurrency
 
             var disposable = new SingleAssignmentDisposable();
 
-            Action Do = () =>
+            Action run = () =>
             {
                 if (!disposable.IsDisposed)
                 {
@@ -40,11 +40,11 @@ namespace Mars.inPhoto.Core.Concurrency
 
             if (control.IsHandleCreated && control.InvokeRequired)
             {
-                control.BeginInvoke(Do);
+                control.BeginInvoke(run);
             }
             else
             {
-                Do();
+                run();
             }
 
             return disposable;
@@ -59,7 +59,7 @@ namespace Mars.inPhoto.Core.Concurrency
 
             var fireAt = Now + dueTime;
 
-            Func<IScheduler, TState, IDisposable> ScheduleIfControlIsVisible = (scheduler1, state1) =>
+            Func<IScheduler, TState, IDisposable> startTimer = (scheduler1, state1) =>
             {
                 int dueTimeMs = (int)Scheduler.Normalize(fireAt - Now).TotalMilliseconds;
                 if (dueTimeMs == 0)
@@ -98,11 +98,11 @@ namespace Mars.inPhoto.Core.Concurrency
 
             if (control.InvokeRequired)
             {
-                return Schedule(state, ScheduleIfControlIsVisible);
+                return Schedule(state, startTimer);
             }
             else
             {
-                return ScheduleIfControlIsVisible(this, state);
+                return startTimer(this, state);
             }
         }
 

@@ -39,8 +39,7 @@ namespace Mars.inPhoto.Core.Messaging
                 handler.Value.SetCompactMode(isCompact);
             }
 
-            var noactivate = !message.CmdLine.Activate;
-            if (message.CmdLine.Twain && noactivate)
+            if (message.CmdLine.Twain && !message.CmdLine.Activate)
             {
                 handler.Value.SetTwainMode();
             }

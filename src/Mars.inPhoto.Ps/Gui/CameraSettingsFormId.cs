@@ -76,8 +76,8 @@ namespace Mars.inPhoto.Ps.Gui
         private void InitializeValues()
         {
             this.tbZoom.Maximum = this.camera.ParametersData.MaxZoom;
-            int num = this.camera.ParametersData.MaxZoom / 5;
-            this.tbZoom.LargeChange = (num > 0) ? num : 1;
+            int largeChange = this.camera.ParametersData.MaxZoom / 5;
+            this.tbZoom.LargeChange = (largeChange > 0) ? largeChange : 1;
             this.tbZoom.TickFrequency = (this.tbZoom.Maximum < 10) ? 1 : (this.tbZoom.Maximum / 5);
             this.cbResolution.Items.Clear();
             this.cbResolution.Items.AddRange(this.camera.ParametersData.ResolutionList.Parameters.ToArray());
@@ -178,7 +178,7 @@ namespace Mars.inPhoto.Ps.Gui
             }
         }
 
-        private void LoadZoom()
+        private void ApplyZoom()
         {
             if (this.isAcceptUserInput)
             {
@@ -189,12 +189,12 @@ namespace Mars.inPhoto.Ps.Gui
 
         private void tbZoom_MouseUp(object sender, MouseEventArgs e)
         {
-            this.LoadZoom();
+            this.ApplyZoom();
         }
 
         private void tbZoom_KeyUp(object sender, KeyEventArgs e)
         {
-            this.LoadZoom();
+            this.ApplyZoom();
         }
 
         private void tbZoom_Scroll(object sender, EventArgs e)
@@ -209,10 +209,10 @@ namespace Mars.inPhoto.Ps.Gui
 
         public void SetLocked(bool locked)
         {
-            Control[] controlArray = new Control[] { this.tbZoom, this.cbFlashMode, this.cbImageQuality, this.cbResolution, this.cbWhiteBalance, this.cbRedEyeCorr, this.cbFlashPower };
-            for (int i = 0; i < controlArray.Length; i++)
+            Control[] controls = new Control[] { this.tbZoom, this.cbFlashMode, this.cbImageQuality, this.cbResolution, this.cbWhiteBalance, this.cbRedEyeCorr, this.cbFlashPower };
+            for (int i = 0; i < controls.Length; i++)
             {
-                controlArray[i].Enabled = !locked;
+                controls[i].Enabled = !locked;
             }
         }
 
@@ -235,12 +235,12 @@ namespace Mars.inPhoto.Ps.Gui
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            bool flag = this.OnCmdKey(keyData);
-            if (!flag)
+            bool handled = this.OnCmdKey(keyData);
+            if (!handled)
             {
                 return base.ProcessCmdKey(ref msg, keyData);
             }
-            return flag;
+            return handled;
         }
 
         private bool OnCmdKey(Keys keyData)
@@ -261,7 +261,7 @@ namespace Mars.inPhoto.Ps.Gui
 
         private void InitializeComponent()
         {
-            ComponentResourceManager manager = new ComponentResourceManager(typeof(CameraSettingsFormId));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(CameraSettingsFormId));
             this.label1 = new Label();
             this.tbZoom = new TrackBar();
             this.label3 = new Label();
@@ -283,45 +283,45 @@ namespace Mars.inPhoto.Ps.Gui
             this.tableLayoutPanel1.SuspendLayout();
             this.tableLayoutPanel2.SuspendLayout();
             base.SuspendLayout();
-            manager.ApplyResources(this.label1, "label1");
+            resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
-            manager.ApplyResources(this.tbZoom, "tbZoom");
+            resources.ApplyResources(this.tbZoom, "tbZoom");
             this.tbZoom.LargeChange = 3;
             this.tbZoom.Maximum = 6;
             this.tbZoom.Name = "tbZoom";
             this.tbZoom.Scroll += new EventHandler(this.tbZoom_Scroll);
             this.tbZoom.KeyUp += new KeyEventHandler(this.tbZoom_KeyUp);
             this.tbZoom.MouseUp += new MouseEventHandler(this.tbZoom_MouseUp);
-            manager.ApplyResources(this.label3, "label3");
+            resources.ApplyResources(this.label3, "label3");
             this.label3.Name = "label3";
-            manager.ApplyResources(this.cbResolution, "cbResolution");
+            resources.ApplyResources(this.cbResolution, "cbResolution");
             this.cbResolution.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbResolution.FormattingEnabled = true;
             this.cbResolution.Name = "cbResolution";
             this.cbResolution.SelectedIndexChanged += new EventHandler(this.cbResolution_SelectedIndexChanged);
-            manager.ApplyResources(this.label4, "label4");
+            resources.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
-            manager.ApplyResources(this.cbImageQuality, "cbImageQuality");
+            resources.ApplyResources(this.cbImageQuality, "cbImageQuality");
             this.cbImageQuality.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbImageQuality.FormattingEnabled = true;
-            this.cbImageQuality.Items.AddRange(new object[] { manager.GetString("cbImageQuality.Items"), manager.GetString("cbImageQuality.Items1"), manager.GetString("cbImageQuality.Items2") });
+            this.cbImageQuality.Items.AddRange(new object[] { resources.GetString("cbImageQuality.Items"), resources.GetString("cbImageQuality.Items1"), resources.GetString("cbImageQuality.Items2") });
             this.cbImageQuality.Name = "cbImageQuality";
             this.cbImageQuality.SelectedIndexChanged += new EventHandler(this.cbImageQuality_SelectedIndexChanged);
-            manager.ApplyResources(this.cbWhiteBalance, "cbWhiteBalance");
+            resources.ApplyResources(this.cbWhiteBalance, "cbWhiteBalance");
             this.cbWhiteBalance.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbWhiteBalance.FormattingEnabled = true;
-            this.cbWhiteBalance.Items.AddRange(new object[] { manager.GetString("cbWhiteBalance.Items"), manager.GetString("cbWhiteBalance.Items1"), manager.GetString("cbWhiteBalance.Items2"), manager.GetString("cbWhiteBalance.Items3"), manager.GetString("cbWhiteBalance.Items4"), manager.GetString("cbWhiteBalance.Items5"), manager.GetString("cbWhiteBalance.Items6") });
+            this.cbWhiteBalance.Items.AddRange(new object[] { resources.GetString("cbWhiteBalance.Items"), resources.GetString("cbWhiteBalance.Items1"), resources.GetString("cbWhiteBalance.Items2"), resources.GetString("cbWhiteBalance.Items3"), resources.GetString("cbWhiteBalance.Items4"), resources.GetString("cbWhiteBalance.Items5"), resources.GetString("cbWhiteBalance.Items6") });
             this.cbWhiteBalance.Name = "cbWhiteBalance";
             this.cbWhiteBalance.SelectedIndexChanged += new EventHandler(this.cbWhiteBalance_SelectedIndexChanged);
-            manager.ApplyResources(this.label8, "label8");
+            resources.ApplyResources(this.label8, "label8");
             this.label8.Name = "label8";
-            manager.ApplyResources(this.cbFlashMode, "cbFlashMode");
+            resources.ApplyResources(this.cbFlashMode, "cbFlashMode");
             this.cbFlashMode.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbFlashMode.FormattingEnabled = true;
-            this.cbFlashMode.Items.AddRange(new object[] { manager.GetString("cbFlashMode.Items"), manager.GetString("cbFlashMode.Items1"), manager.GetString("cbFlashMode.Items2") });
+            this.cbFlashMode.Items.AddRange(new object[] { resources.GetString("cbFlashMode.Items"), resources.GetString("cbFlashMode.Items1"), resources.GetString("cbFlashMode.Items2") });
             this.cbFlashMode.Name = "cbFlashMode";
             this.cbFlashMode.SelectedIndexChanged += new EventHandler(this.cbFlashMode_SelectedIndexChanged);
-            manager.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
+            resources.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
             this.tableLayoutPanel1.Controls.Add(this.tableLayoutPanel2, 1, 0);
             this.tableLayoutPanel1.Controls.Add(this.label1, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.label3, 0, 2);
@@ -337,29 +337,29 @@ namespace Mars.inPhoto.Ps.Gui
             this.tableLayoutPanel1.Controls.Add(this.label2, 0, 6);
             this.tableLayoutPanel1.Controls.Add(this.cbFlashPower, 1, 6);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-            manager.ApplyResources(this.tableLayoutPanel2, "tableLayoutPanel2");
+            resources.ApplyResources(this.tableLayoutPanel2, "tableLayoutPanel2");
             this.tableLayoutPanel2.Controls.Add(this.lblZoom, 1, 0);
             this.tableLayoutPanel2.Controls.Add(this.tbZoom, 0, 0);
             this.tableLayoutPanel2.Name = "tableLayoutPanel2";
-            manager.ApplyResources(this.lblZoom, "lblZoom");
+            resources.ApplyResources(this.lblZoom, "lblZoom");
             this.lblZoom.Name = "lblZoom";
-            manager.ApplyResources(this.label9, "label9");
+            resources.ApplyResources(this.label9, "label9");
             this.label9.Name = "label9";
-            manager.ApplyResources(this.label14, "label14");
+            resources.ApplyResources(this.label14, "label14");
             this.label14.Name = "label14";
-            manager.ApplyResources(this.cbRedEyeCorr, "cbRedEyeCorr");
+            resources.ApplyResources(this.cbRedEyeCorr, "cbRedEyeCorr");
             this.cbRedEyeCorr.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbRedEyeCorr.FormattingEnabled = true;
             this.cbRedEyeCorr.Name = "cbRedEyeCorr";
             this.cbRedEyeCorr.SelectedIndexChanged += new EventHandler(this.cbRedEyeCorr_SelectedIndexChanged);
-            manager.ApplyResources(this.label2, "label2");
+            resources.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
-            manager.ApplyResources(this.cbFlashPower, "cbFlashPower");
+            resources.ApplyResources(this.cbFlashPower, "cbFlashPower");
             this.cbFlashPower.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbFlashPower.FormattingEnabled = true;
             this.cbFlashPower.Name = "cbFlashPower";
             this.cbFlashPower.SelectedIndexChanged += new EventHandler(this.cbFlashPower_SelectedIndexChanged);
-            manager.ApplyResources(this, "$this");
+            resources.ApplyResources(this, "$this");
             base.AutoScaleMode = AutoScaleMode.Font;
             base.Controls.Add(this.tableLayoutPanel1);
             base.FormBorderStyle = FormBorderStyle.FixedToolWindow;

@@ -142,10 +142,10 @@ namespace Mars.inPhoto.Ps.Gui
             }
             else
             {
-                string Current_Value = cbImageQuality.SelectedItem.ToString();
+                string selectedItem = cbImageQuality.SelectedItem.ToString();
                 cbImageQuality.Items.Clear();
                 cbImageQuality.Items.AddRange(camera.ParametersData.ImageQualityList.Parameters.ToArray());
-                cbImageQuality.SelectedItem = Current_Value;
+                cbImageQuality.SelectedItem = selectedItem;
             }
         }
 
@@ -221,7 +221,7 @@ namespace Mars.inPhoto.Ps.Gui
             }
         }
 
-        private void LoadZoom()
+        private void ApplyZoom()
         {
             if (isAcceptUserInput)
             {
@@ -232,12 +232,12 @@ namespace Mars.inPhoto.Ps.Gui
 
         private void tbZoom_MouseUp(object sender, MouseEventArgs e)
         {
-            LoadZoom();
+            ApplyZoom();
         }
 
         private void tbZoom_KeyUp(object sender, KeyEventArgs e)
         {
-            LoadZoom();
+            ApplyZoom();
         }
 
         private void tbZoom_Scroll(object sender, EventArgs e)

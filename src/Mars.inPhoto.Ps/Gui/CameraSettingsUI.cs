@@ -95,17 +95,17 @@ namespace Mars.inPhoto.Ps.Gui
                     break;
 
                 case Keys.F4:
-                    ((ICaptureCommandsHandler)this.commandsHandler.Value).CaptureToTwain();
+                    this.commandsHandler.Value.CaptureToTwain();
                     e.Handled = true;
                     break;
 
                 case Keys.F5:
-                    ((ICaptureCommandsHandler)this.commandsHandler.Value).CaptureToFile();
+                    this.commandsHandler.Value.CaptureToFile();
                     e.Handled = true;
                     break;
 
                 case Keys.F6:
-                    ((ICaptureCommandsHandler)this.commandsHandler.Value).CaptureToClipboard();
+                    this.commandsHandler.Value.CaptureToClipboard();
                     e.Handled = true;
                     break;
             }

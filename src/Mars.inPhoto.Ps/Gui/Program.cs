@@ -30,10 +30,9 @@ namespace Mars.inPhoto.Ps.Gui
 
         protected override ModuleAppSettings[] GetModulesSettings()
         {
-            List<ModuleAppSettings> list = new List<ModuleAppSettings>(base.GetModulesSettings());
-            PSModuleAppSettings item = new PSModuleAppSettings();
-            list.Add(item);
-            return list.ToArray();
+            List<ModuleAppSettings> modulesSettings = new List<ModuleAppSettings>(base.GetModulesSettings());
+            modulesSettings.Add(new PSModuleAppSettings());
+            return modulesSettings.ToArray();
         }
     }
 }
