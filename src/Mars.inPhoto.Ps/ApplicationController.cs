@@ -23,7 +23,7 @@ namespace Mars.inPhoto.Ps
     {
         private const int FrameInterval = 66;
 
-        private readonly Func<ICameraErrorHanlder> createErrorHandler;
+        private readonly Func<ICameraErrorHandler> createErrorHandler;
         private readonly Lazy<IPreviewContainer> previewContainer;
         private readonly ManualResetEventSlim playing = new ManualResetEventSlim(true);
         private readonly ReplaySubject<Unit> cameraPropertyChanged = new ReplaySubject<Unit>(1);
@@ -31,7 +31,7 @@ namespace Mars.inPhoto.Ps
         private AbstractCamera camera;
         private bool applyingParameters;
 
-        public ApplicationController(Worker worker, Func<ICameraErrorHanlder> createErrorHandler, Lazy<IPreviewContainer> previewContainer)
+        public ApplicationController(Worker worker, Func<ICameraErrorHandler> createErrorHandler, Lazy<IPreviewContainer> previewContainer)
         {
             this.worker = worker;
             this.createErrorHandler = createErrorHandler;

@@ -44,7 +44,7 @@ namespace inPhoto.Tests
             Directory.Delete(this.folder, true);
         }
 
-        private class ErrorHandler : ICameraErrorHanlder
+        private class ErrorHandler : ICameraErrorHandler
         {
             public CameraError Error;
             public Action WhileShown = () => { };

@@ -11,7 +11,7 @@ namespace Mars.inPhoto.Ps.Gui
     using System.Windows.Forms;
     using CameraError = Mars.inPhoto.Ps.Camera.CameraError;
 
-    public class CameraErrorHanlder : ICameraErrorHanlder, IService
+    public class CameraErrorHandler : ICameraErrorHandler, IService
     {
         private readonly IMessagingService messaging;
         private readonly IScheduler uiScheduler;
@@ -21,7 +21,7 @@ namespace Mars.inPhoto.Ps.Gui
 
         public string Message { get; private set; }
 
-        public CameraErrorHanlder(
+        public CameraErrorHandler(
             IMessagingService messaging,
             IScheduler uiScheduler,
             Func<FatalErrorDialog> createFatalErrorDialog)

@@ -6,7 +6,7 @@ namespace Mars.inPhoto.Ps.Gui
     /// <summary>
     /// Tells the user of a camera error and learns whether to reconnect.
     /// </summary>
-    public interface ICameraErrorHanlder
+    public interface ICameraErrorHandler
     {
         bool NeedsReconnect { get; }
 
