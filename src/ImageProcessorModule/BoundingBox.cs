@@ -26,7 +26,7 @@ namespace ImageProcessorModule
     /// <returns>Область объекта.</returns>
     public static Rectangle FindObject(Image<Bgr, Byte> image)
     {
-      Image<Gray, Byte> gray = new Image<Gray, byte>(image.Size);
+      using Image<Gray, Byte> gray = new Image<Gray, byte>(image.Size);
       gray.ConvertFrom(image);
       Rectangle objectRect = FindObject(gray);
       return ObjectIsFound(objectRect, image.Size) ? objectRect : Rectangle.Empty;
@@ -53,10 +53,12 @@ namespace ImageProcessorModule
         ? image.Resize(ratio, INTER.CV_INTER_LINEAR)
         : image;
 
-      Image<Gray, Byte> smoothImg = smallImage.SmoothBlur(3, 3);
+      using Image<Gray, Byte> smoothImg = smallImage.SmoothBlur(3, 3);
+      if (smallImage != image)
+        smallImage.Dispose();
 
-      Image<Gray, Byte> cannyImg = smoothImg.Canny(new Gray(30), new Gray(90));
-      cannyImg = cannyImg.Dilate(1);
+      using Image<Gray, Byte> edgesImg = smoothImg.Canny(new Gray(30), new Gray(90));
+      using Image<Gray, Byte> cannyImg = edgesImg.Dilate(1);
       Contour<Point> contours = cannyImg.FindContours(CHAIN_APPROX_METHOD.CV_CHAIN_APPROX_SIMPLE, RETR_TYPE.CV_RETR_TREE);
 
       var result = new Rectangle();

@@ -22,7 +22,7 @@ namespace ImageProcessorModule
     {
       string filePath = configuration.XmlFilePath ?? Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "FaceDetectData.xml");
       int minSize = (int)(Math.Min(image.Height, image.Width) * configuration.MinSize);
-      var haar = new HaarCascade(filePath);
+      using var haar = new HaarCascade(filePath);
       MCvAvgComp[][] faces = image.DetectHaarCascade(haar, configuration.ScaleFactor,
          configuration.MinNeighbors,
          HAAR_DETECTION_TYPE.DO_CANNY_PRUNING, new Size(minSize, minSize)

@@ -1,4 +1,5 @@
 // Stand-in for Emgu CV 2.x (Emgu.CV.HaarCascade), done by OpenCvSharp4.
+using System;
 using OpenCvSharp;
 
 namespace Emgu.CV
@@ -6,7 +7,7 @@ namespace Emgu.CV
     /// <summary>
     /// A Haar cascade classifier loaded from its XML file.
     /// </summary>
-    public class HaarCascade
+    public class HaarCascade : IDisposable
     {
         public HaarCascade(string fileName)
         {
@@ -14,5 +15,10 @@ namespace Emgu.CV
         }
 
         internal CascadeClassifier Classifier { get; }
+
+        public void Dispose()
+        {
+            this.Classifier.Dispose();
+        }
     }
 }
