@@ -80,12 +80,13 @@ namespace inPhoto.Tests
             }
         }
 
-        private ApplicationController Connect(string name)
+        private ApplicationController Connect(string name, Action<ApplicationController> beforeConnecting = null)
         {
             var controller = new ApplicationController(new Worker(() => null, Scheduler.Immediate), () => this.errors, new Lazy<IPreviewContainer>(() => new LiveView()))
             {
                 StatusService = this.status
             };
+            beforeConnecting?.Invoke(controller);
             controller.ConnectCamera(new CameraList().Get().Single(c => c.Name == name));
             return controller;
         }
@@ -154,6 +155,46 @@ namespace inPhoto.Tests
                 Assert.Equal(new Size(480, 360), shot.Size);
             }
 
+            // unlocking leaves flash compensation off for a camera without manual exposure; a camera gone takes no input
+            camera.ParametersData.IsManualExpositionSupported = false;
+            using (var id = new CameraSettingsFormId())
+            using (var implus = new CameraSettingsFormImplus())
+            {
+                id.SetCamera(camera);
+                implus.SetCamera(camera);
+                implus.SetLocked(true);
+                implus.SetLocked(false);
+                Assert.False(implus.Controls.Find("cbFlashComp", true).Single().Enabled);
+
+                controller.Stop();
+                foreach (var form in new Form[] { id, implus })
+                {
+                    ((ComboBox)form.Controls.Find("cbResolution", true).Single()).SelectedItem = "Large";
+                }
+            }
+        }
+
+        [Fact]
+        public void PreviewStartsOnceForACameraConnectedAfterOneThatLeftBeforeItsFirstFrame()
+        {
+            this.AddPicture("a.png", ImageFormat.Png);
+            this.AddPicture("b.png", ImageFormat.Png);
+            var starts = 0;
+            var controller = this.Connect("a", c =>
+            {
+                c.ConfigureWorker();
+                c.PreviewStarted.Subscribe(_ => Interlocked.Increment(ref starts));
+                c.Pause();
+            });
+            controller.Stop();
+            controller.Resume();
+            var started = controller.PreviewStarted.FirstAsync().ToTask();
+
+            controller.ConnectCamera(new CameraList().Get().Single(c => c.Name == "b"));
+
+            Assert.True(started.Wait(TimeSpan.FromSeconds(10)));
+            Thread.Sleep(200);
+            Assert.Equal(1, starts);
             controller.Stop();
         }
 
@@ -205,10 +246,13 @@ namespace inPhoto.Tests
             this.AddPicture("a.png", ImageFormat.Png);
             var controller = this.Connect("a");
             var disconnected = controller.CameraConnected.Where(connected => !connected).FirstAsync().ToTask();
+            var settingsWindow = new CameraSettingsFormId();
+            settingsWindow.SetCamera(controller.Camera);
             this.errors.WhileShown = () =>
             {
                 this.AddPicture("a.png", ImageFormat.Png);
                 controller.ConnectCamera(new CameraList().Get().Single());
+                settingsWindow.SetCamera(controller.Camera); // as the main window shows it again
             };
 
             File.Delete(Path.Combine(this.folder, "a.png"));
@@ -218,9 +262,14 @@ namespace inPhoto.Tests
                 Assert.True(this.errors.Closed.Wait(TimeSpan.FromSeconds(10)));
                 Assert.False(disconnected.Wait(TimeSpan.FromSeconds(1)));
                 Assert.True(controller.IsCameraConnected);
+
+                // the settings window open meanwhile sets the new camera
+                ((ComboBox)settingsWindow.Controls.Find("cbResolution", true).Single()).SelectedItem = "Medium 2";
+                Assert.Equal(0x05, controller.Camera.ParametersData.Resolution_Camera);
             }
             finally
             {
+                settingsWindow.Dispose();
                 controller.Stop();
             }
         }

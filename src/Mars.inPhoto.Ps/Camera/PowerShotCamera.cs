@@ -48,6 +48,7 @@ namespace Mars.inPhoto.Ps.Camera
             }
             catch (PowerShotException ex)
             {
+                this.device?.Dispose();
                 throw new MarsException(ex.Message, ex);
             }
         }

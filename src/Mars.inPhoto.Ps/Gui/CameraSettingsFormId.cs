@@ -52,6 +52,7 @@ namespace Mars.inPhoto.Ps.Gui
                 this.camera.Disposed -= new EventHandler<EventArgs<CameraError>>(this.CameraDisposed);
             }
             this.camera = camera;
+            this.isAcceptUserInput = false;
             if (this.camera != null)
             {
                 this.camera.Disposed += new EventHandler<EventArgs<CameraError>>(this.CameraDisposed);
@@ -67,7 +68,7 @@ namespace Mars.inPhoto.Ps.Gui
             {
                 base.BeginInvoke(new EventHandler(this.CameraDisposed), new object[] { sender, e });
             }
-            else
+            else if (sender == this.camera)
             {
                 this.SetCamera(null);
             }
@@ -255,6 +256,10 @@ namespace Mars.inPhoto.Ps.Gui
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing)
+            {
+                this.SetCamera(null);
             }
             base.Dispose(disposing);
         }

@@ -59,6 +59,7 @@ namespace Mars.inPhoto.Ps.Gui
             }
 
             this.camera = camera;
+            isAcceptUserInput = false;
 
             if (this.camera != null)
             {
@@ -78,7 +79,11 @@ namespace Mars.inPhoto.Ps.Gui
                 return;
             }
 
-            SetCamera(null);
+            // a camera connected meanwhile stays
+            if (sender == camera)
+            {
+                SetCamera(null);
+            }
         }
 
         private void InitializeValues()
@@ -272,6 +277,11 @@ namespace Mars.inPhoto.Ps.Gui
             {
                 c.Enabled = !locked;
             }
+
+            if (camera != null && !camera.ParametersData.IsManualExpositionSupported)
+            {
+                cbFlashComp.Enabled = false;
+            }
         }
 
         private void cbRedEyeCorr_SelectedIndexChanged(object sender, EventArgs e)
@@ -330,6 +340,10 @@ namespace Mars.inPhoto.Ps.Gui
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                SetCamera(null);
             }
             base.Dispose(disposing);
         }
