@@ -119,9 +119,12 @@ namespace Mars.inPhoto.Core
             cameraConnected.OnNext(true);
         }
 
+        private IDisposable previewStartSubscription;
+
         private void SubscribeToPreviewStart(string cameraName)
         {
-            nextFrame.Take(1).Subscribe(_ =>
+            previewStartSubscription?.Dispose();
+            previewStartSubscription = nextFrame.Take(1).Subscribe(_ =>
             {
                 var info = string.Format("{0} {1}", Resources.Main_ConnectedTo, cameraName);
                 StatusService.Update(info);
@@ -135,6 +138,7 @@ namespace Mars.inPhoto.Core
         }
         protected void OnCameraDisconnected(bool reconnect, string message)
         {
+            previewStartSubscription?.Dispose();
             StatusService.Update(message);
             cameraConnected.OnNext(false);
 

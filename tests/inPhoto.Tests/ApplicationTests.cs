@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Mars.inPhoto.Core.CommandLine;
 using Mars.inPhoto.Core.Messaging;
@@ -104,18 +107,33 @@ namespace inPhoto.Tests
         }
 
         [Fact]
+        public void UIWorkDelayedFromAnotherThreadRunsBeforeTheWindowHasAHandle()
+        {
+            using (var control = new Control())
+            using (var ran = new ManualResetEventSlim())
+            {
+                Task.Run(() => new Mars.inPhoto.Core.Concurrency.ControlScheduler(control).Schedule(TimeSpan.FromMilliseconds(50), ran.Set)).Wait();
+
+                Assert.True(ran.Wait(TimeSpan.FromSeconds(5)));
+            }
+        }
+
+        [Fact]
         public void SecondStartHandsItsCommandLineToTheRunningInstance()
         {
             var running = new Handler();
             var product = "inPhoto Test " + Guid.NewGuid().ToString("N");
             var first = new InphotoMessenger(product, running);
             Assert.False(first.IsSecondaryInstance());
+            var second = new InphotoMessenger(product, new Handler());
+            // sent while the running instance does not listen yet: the second start tries again
+            var sent = Task.Run(() => second.SendCommandLine(new CommandLineParameters { Profile = "Studio", WindowMode = WindowMode.Window }));
+            Thread.Sleep(700);
             first.Start();
             try
             {
-                var second = new InphotoMessenger(product, new Handler());
                 Assert.True(second.IsSecondaryInstance());
-                second.SendCommandLine(new CommandLineParameters { Profile = "Studio", WindowMode = WindowMode.Window });
+                sent.Wait();
 
                 var watch = Stopwatch.StartNew();
                 while (running.Received == null && watch.ElapsedMilliseconds < 10000)

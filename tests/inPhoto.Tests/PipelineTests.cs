@@ -103,8 +103,20 @@ namespace inPhoto.Tests
             saver.Save(Blank(30, 40), new PropertyItem[0]);
             saver.Save(Blank(30, 40), new PropertyItem[0]);
 
+            // a .png beside the id.jpg of the same name leaves that alone, and so does a picture over the size limit
+            var messages = new ApplicationTests.Messages();
+            saver = new ImageSaver(() => new NoOptions(), messages, ImmediateScheduler.Instance);
+            settings.DestinationFormat = 3;
+            settings.LimitImageSize = true;
+            settings.ImageSizeLimit = 0;
+            saver.Save(Blank(30, 40), new PropertyItem[0]);
+            settings.LimitImageSize = false;
+            saver.Save(Blank(30, 40), new PropertyItem[0]);
+            settings.DestinationFormat = 2;
+
+            Assert.Equal(new[] { Mars.inPhoto.Core.Properties.Resources.ImageSizeLimitTooLow }, messages.Shown);
             Assert.Equal(8, settings.ImageCounter);
-            Assert.Equal(new[] { "id (1).jpg", "id.jpg", "id0007.jpg" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+            Assert.Equal(new[] { "id (1).jpg", "id.jpg", "id.png", "id0007.jpg" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
             using (var saved = Image.FromFile(Path.Combine(folder, "id0007.jpg")))
                 Assert.Equal(ImageFormat.Jpeg, saved.RawFormat);
         }

@@ -47,7 +47,7 @@ namespace Mars.Common.CommandLineParsing
 
                 return Convert.ChangeType(value, type);
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is InvalidCastException)
             {
                 throw new ArgumentException(string.Format("Invalid value of the command line option '{0}': '{1}'", name, value));
             }

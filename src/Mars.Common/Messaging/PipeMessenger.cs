@@ -91,7 +91,7 @@ namespace Mars.Common.Messaging
                         }
                     }
                 }
-                catch (IOException)
+                catch (Exception ex) when (ex is TimeoutException || ex is IOException)
                 {
                 }
 

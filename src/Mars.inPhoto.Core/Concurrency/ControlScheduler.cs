@@ -96,6 +96,11 @@ namespace Mars.inPhoto.Core.Concurrency
                 return disposable;
             };
 
+            if (!control.IsHandleCreated && !Application.MessageLoop)
+            {
+                // a timer needs a message loop on its thread: wait on the pool, then schedule as without a delay
+                return Scheduler.Default.Schedule(state, dueTime, (_, state1) => Schedule(state1, action));
+            }
             if (control.InvokeRequired)
             {
                 return Schedule(state, startTimer);

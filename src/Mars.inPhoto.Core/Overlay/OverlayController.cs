@@ -100,7 +100,7 @@ namespace Mars.inPhoto.Core.Overlay
         /// <returns>True if an item is selected, otherwise false.</returns>
         private static bool ShowOverlayOptions(OverlayItem[] items, OverlayItem currentItem, out OverlayItem selectedItem, string title)
         {
-            OverlayOptionsForm form = new OverlayOptionsForm();
+            using OverlayOptionsForm form = new OverlayOptionsForm();
             form.SetTitle(title);
             form.SetItems(items);
             form.SelectedItem = currentItem;

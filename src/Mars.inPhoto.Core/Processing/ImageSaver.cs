@@ -119,16 +119,21 @@ namespace Mars.inPhoto.Core.Processing
             dir = Path.GetDirectoryName(fullFileName);
             if (!Directory.Exists(dir))
                 SafeCreateDirectory(dir);
-            fullFileName = Path.ChangeExtension(fullFileName, "jpg");
+            var jpgFileName = Path.ChangeExtension(tempImage.Path, "jpg");//converted beside the temp image, not over a jpg of the same name
             try
             {
-                tempImage.Move(fullFileName);
+                tempImage.Move(jpgFileName);
             }
             catch (ArgumentOutOfRangeException)//if image size limit is too low
             {
                 messaging.Error(Resources.ImageSizeLimitTooLow);
+                tempImage.Dispose();
+                return;
             }
-            new ImageFormatConverter(DestinationFormatInfo).Convert(fullFileName);
+            var convertedFileName = new ImageFormatConverter(DestinationFormatInfo).Convert(jpgFileName);
+            fullFileName = Path.ChangeExtension(fullFileName, DestinationFormatInfo.Extension);
+            IOUtils.TryDeleteFile(fullFileName);
+            File.Move(convertedFileName, fullFileName);
         }
         class TempImage : TempFile
         {

@@ -54,13 +54,17 @@ namespace Mars.inPhoto.Core.Processing
         /// </summary>
         public CaptureResult ProcessCapture(Bitmap image, PropertyItem[] propertyItems, ICaptureDestination destination)
         {
+            ProcessorContext context = null;
             try
             {
-                var context = new ProcessorContext { Source = image, Preview = new Bitmap(image), PropertyItems = propertyItems };
+                context = new ProcessorContext { Source = image, Preview = new Bitmap(image), PropertyItems = propertyItems };
                 lock (syncRoot)
                     Process(context, ProcessorMode.Capturing);
                 if (Settings.Default.EnableImageProcessing && !Crop(context))
+                {
+                    context.Preview.Dispose();
                     return CaptureResult.Fail;
+                }
                 lock (syncRoot)
                     Process(context, ProcessorMode.CapturingPostProcess);
                 destination.Receive(context);
@@ -69,6 +73,7 @@ namespace Mars.inPhoto.Core.Processing
             catch (Exception e)
             {
                 Log.Error(e.ToString());
+                context?.Preview?.Dispose();
                 return CaptureResult.Fail;
             }
         }

@@ -20,11 +20,11 @@ namespace Mars.inPhoto.Core.Processors
         {
             var bitmap = context.Preview;
 
-            var hslImage = new Image<Hls, byte>(bitmap);
-            var lightness = hslImage[1];
-            var underExposedMask = lightness.ThresholdBinaryInv(new Gray(minLightness - 1), new Gray(255));
-            var overExposedMask = lightness.ThresholdBinary(new Gray(maxLightness - 1), new Gray(255));
-            var targetImage = new Image<Bgr, byte>(bitmap);
+            using var hslImage = new Image<Hls, byte>(bitmap);
+            using var lightness = hslImage[1];
+            using var underExposedMask = lightness.ThresholdBinaryInv(new Gray(minLightness - 1), new Gray(255));
+            using var overExposedMask = lightness.ThresholdBinary(new Gray(maxLightness - 1), new Gray(255));
+            using var targetImage = new Image<Bgr, byte>(bitmap);
             targetImage.SetValue(new Bgr(underExpositionColor), underExposedMask);
             targetImage.SetValue(new Bgr(overExpositionColor), overExposedMask);
             if (context.FaceDetectionResult.IsFaceDetected)

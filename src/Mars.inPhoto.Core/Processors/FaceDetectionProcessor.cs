@@ -102,9 +102,10 @@ namespace Mars.inPhoto.Core.Processors
             lock (SyncRoot)
             {
                 DetectFace(context);
-                if (Result != null)
+                var result = Result;//the worker may clear it meanwhile
+                if (result != null)
                 {
-                    context.FaceDetectionResult = Result.Clone();
+                    context.FaceDetectionResult = result.Clone();
                 }
             }
         }

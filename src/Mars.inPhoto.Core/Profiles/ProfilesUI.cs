@@ -48,6 +48,7 @@ namespace Mars.inPhoto.Core.Profiles
                 menu.Items.Add(new ToolStripMenuItem("(no profiles)") { Enabled = false });
             }
 
+            menu.Closed += (s, e) => menu.BeginInvoke(new Action(menu.Dispose));
             menu.Show(location);
         }
 

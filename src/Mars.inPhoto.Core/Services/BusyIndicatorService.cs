@@ -32,7 +32,7 @@ namespace Mars.inPhoto.Core.Services
         private IDisposable ShowForm<T>(BusyIndicator<T> indicator) where T : Form, new()
         {
             Scheduler.Schedule(scheduler, indicator.Show);
-            Scheduler.Schedule(Scheduler.TaskPool, Application.DoEvents);
+            Scheduler.Schedule(scheduler, Application.DoEvents);
             return new Disposable(() =>
             {
                 Scheduler.Schedule(scheduler, indicator.Close);
@@ -65,7 +65,8 @@ namespace Mars.inPhoto.Core.Services
                 if (form == null)
                     form = new TForm();
                 form.Parent = parent;
-                form.Text = message;
+                if (!formIsExternallyOwned)
+                    form.Text = message;
                 form.TabStop = false;
                 form.BringToFront();
                 form.Show();

@@ -78,6 +78,9 @@ namespace Mars.inPhoto.Core.Services
                 Application.DoEvents();
             }
 
+            timer.Dispose();
+            finished.Close();
+
             this.onCompleted();
 
             this.running = false;

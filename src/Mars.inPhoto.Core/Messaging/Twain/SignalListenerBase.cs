@@ -28,7 +28,7 @@ namespace Mars.inPhoto.Core.Messaging.Twain
 
         public bool SendSignal(string semaphoreName)
         {
-            Semaphore semaphore;
+            Semaphore semaphore = null;
             try
             {
                 semaphore = Semaphore.OpenExisting(semaphoreName);
@@ -44,6 +44,7 @@ namespace Mars.inPhoto.Core.Messaging.Twain
             
             catch (SemaphoreFullException)
             {
+                semaphore.Close();
                 return true;
             }
         }
