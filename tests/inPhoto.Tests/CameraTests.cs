@@ -237,7 +237,7 @@ namespace inPhoto.Tests
             Assert.Equal(CameraError.FatalError, this.errors.Error);
             Assert.Equal("camera lost", this.status.Text);
             Assert.False(controller.IsCameraConnected);
-            Assert.NotNull(released);
+            Assert.True(SpinWait.SpinUntil(() => released != null, TimeSpan.FromSeconds(5))); // its own handler comes after the controller's
         }
 
         [Fact]
