@@ -91,7 +91,8 @@ namespace inPhoto.Tests
             settings.UseImageCounter = true;
             settings.AskBeforeSave = settings.OverwriteExistingImage = settings.LimitImageSize = false;
             settings.DestinationFormat = 2; // .jpg
-            var saver = new ImageSaver(() => new NoOptions(), new ApplicationTests.Messages(), ImmediateScheduler.Instance);
+            var messages = new ApplicationTests.Messages();
+            var saver = new ImageSaver(() => new NoOptions(), messages, ImmediateScheduler.Instance);
 
             var maker = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
             maker.Id = 0x010F; // the camera's EXIF tags come along; Mono keeps none on a picture made in memory
@@ -104,8 +105,6 @@ namespace inPhoto.Tests
             saver.Save(Blank(30, 40), new PropertyItem[0]);
 
             // a .png beside the id.jpg of the same name leaves that alone, and so does a picture over the size limit
-            var messages = new ApplicationTests.Messages();
-            saver = new ImageSaver(() => new NoOptions(), messages, ImmediateScheduler.Instance);
             settings.DestinationFormat = 3;
             settings.LimitImageSize = true;
             settings.ImageSizeLimit = 0;
